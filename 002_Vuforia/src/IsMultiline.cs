@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behaviour; only its presence on an object matters.
+/// </summary>
+public class IsMultiline : MonoBehaviour {
+}

@@ -1,0 +1,110 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Animates the spacing of a horizontal layout group between its starting spacing and the
+/// serialized end value.
+/// </summary>
+[RequireComponent(typeof(HorizontalLayoutGroup))]
+public class LayoutGroupMover : MonoBehaviour
+{
+    float begin;
+    [SerializeField]
+    float end;
+    [SerializeField]
+    float speed;
+    [SerializeField]
+    float seconds;
+    HorizontalLayoutGroup lg;
+    [SerializeField]
+    bool _open;
+
+    /// <summary>
+    /// Forced open in Awake, which overrides the serialized value.
+    /// </summary>
+    void Awake()
+    {
+        //necessary to avoid problems called by Awake in HorizontalOverFlow via CreateNotifInfoBox
+        _open = true;
+    }
+
+
+    void Start()
+    {
+        lg = gameObject.GetComponent<HorizontalLayoutGroup>();
+        // The spacing at Start is the closed value returned to when not open.
+        begin = lg.spacing;
+    }
+
+    public void MoveOverSeconds()
+    {
+        lg = gameObject.GetComponent<HorizontalLayoutGroup>();
+        StartCoroutine(MoveOverSeconds(end, seconds, _open));
+    }
+
+    public void MoveOverSpeed()
+    {
+        lg = gameObject.GetComponent<HorizontalLayoutGroup>();
+        // Passes speed as a duration to the timed version, so speed is read as seconds here.
+        StartCoroutine(MoveOverSeconds(end, speed, _open));
+    }
+
+    public IEnumerator MoveOverSpeed(float end, float speed, bool open)
+    {
+        if (open)
+        {
+            // Exact float equality is used as the stop test; with a step of speed times frame time
+            // the spacing can step past end and the loop keeps running.
+            while (lg.spacing != end)
+            {
+                lg.spacing = lg.spacing + speed * Time.deltaTime;
+                yield return new WaitForEndOfFrame();
+            }
+        }
+        else
+        {
+            while (lg.spacing != begin)
+            {
+                lg.spacing = lg.spacing - speed * Time.deltaTime;
+                yield return new WaitForEndOfFrame();
+            }
+        }
+    }
+
+    public IEnumerator MoveOverSeconds(float end, float seconds, bool open)
+    {
+        float elapsedTime = 0;
+
+        float startingPos = lg.spacing;
+
+        // Reads the field rather than the open parameter, and does not toggle it afterwards, so
+        // repeated calls always move the same way.
+        if (_open)
+        {
+            while (elapsedTime < seconds)
+            {
+                lg.spacing = Mathf.Lerp(startingPos, end, (elapsedTime / seconds));
+                elapsedTime += Time.deltaTime;
+                yield return new WaitForEndOfFrame();
+            }
+            // Snaps to the target because the final lerp step stops short of t = 1.
+            lg.spacing = end;
+        }
+        else
+        {
+            while (elapsedTime < seconds)
+            {
+                lg.spacing = Mathf.Lerp(startingPos, begin, (elapsedTime / seconds));
+                elapsedTime += Time.deltaTime;
+                yield return new WaitForEndOfFrame();
+            }
+            lg.spacing = begin;
+        }
+    }
+
+    public void test(bool b)
+    {
+        Debug.Log(b);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Logging wrapper; messages are dropped unless the static flag is switched on.
+/// </summary>
+public class MyDebug  {
+
+    static bool _showMessages = false;
+
+    public static void Log(string msg)
+    {
+        if (_showMessages)
+        {
+            Debug.Log(msg);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Raised with true only after every request has succeeded.
+/// </summary>
+public class OnLoadFinished : UnityEvent<bool> {}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour with no effect on the scene.
+/// </summary>
+public class iTweenAnimator : MonoBehaviour {
+
+    void Start () {
+		
+	}
+	
+	void Update () {
+    }
+}
