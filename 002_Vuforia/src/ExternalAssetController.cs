@@ -35,7 +35,17 @@ public class ExternalAssetController : MonoBehaviour {
 
     [SerializeField]
     private Transform _models;
+    public Transform Models { get { return _models; } }
     public string url;
+
+    [SerializeField]
+    private GameObject _productObjectContainerPrefab;
+    [SerializeField]
+    private GameObject _tutorialObjectContainerPrefab;
+    [SerializeField]
+    private CategoryMenu _categoryMenu;
+    [SerializeField]
+    private FavoriteMenu _favoriteMenu;
 
     [SerializeField]
     Text _productId = null;
@@ -65,6 +75,9 @@ public class ExternalAssetController : MonoBehaviour {
 
     public List<Product> ProductList { get; set; }
 
+    // Every id of WebAPI's product list; an id without details maps to null.
+    public Dictionary<string, Product> ProductDictionary { get; private set; }
+
     void Awake()
     {
         // The first instance to wake becomes the singleton; later ones only log an error and stay
@@ -88,6 +101,72 @@ public class ExternalAssetController : MonoBehaviour {
         
 
         StartCoroutine(RemoveProductsNotInJSON());
+    }
+
+    public void AddProducts()
+    {
+        ProductDictionary = new Dictionary<string, Product>();
+        int highest = -1;
+        foreach (ProductApi pa in WebAPI.Instance.ProductInformation.products)
+        {
+            WebApiProduct wap = WebAPI.Instance.WebInformation.Find(w => w.global_id == pa.id);
+            ProductDictionary[pa.id] = wap == null ? null : new Product { Id = pa.id, Name = wap.name, Type = wap.itemname,
+                Price = wap.price, Url = wap.url, Facts = wap.facts, Thumbnail = wap.thumbnail, Categories = pa.categories };
+            foreach (int c in pa.categories)
+            {
+                highest = Math.Max(highest, c);
+            }
+        }
+
+        List<string> categories = new List<string>();
+        for (int i = 0; i <= highest; i++)
+        {
+            categories.Add(LanguageController.instance.GetTranslation("Products_title_" + i));
+        }
+        _categoryMenu.LoadCategories(categories);
+        _favoriteMenu.LoadFavorites();
+    }
+
+    public void ProductSelectedFromMenu(string id)
+    {
+        PlaceProduct(_productObjectContainerPrefab, id, poc => poc.SetProductObject(id, false));
+    }
+
+    public TutorialObjectContainer ProductSelectedFromTutorial(Vector3 position, Vector3 rotation, string id)
+    {
+        return (TutorialObjectContainer)PlaceProduct(_tutorialObjectContainerPrefab, id, poc => poc.SetProductObject(id, position, rotation));
+    }
+
+    public TutorialObjectContainer ProductSelectedFromTutorial(string id)
+    {
+        return (TutorialObjectContainer)PlaceProduct(_tutorialObjectContainerPrefab, id, poc => poc.SetProductObject(id, false));
+    }
+
+    // Places a saved or copied product at the pose po holds.
+    public ProductObjectContainer PlaceProduct(ProductObject po)
+    {
+        return PlaceProduct(_productObjectContainerPrefab, po._productID, poc => poc.SetProductObject(po, true));
+    }
+
+    // A new container under Models, added to the current room and made the active one; its own
+    // AssetLoaderController downloads the bundle. Ids missing from the asset list give null.
+    private ProductObjectContainer PlaceProduct(GameObject prefab, string id, Action<ProductObjectContainer> setProductObject)
+    {
+        AssetApiModel productInfo;
+        if (!ProductInfoDownloaderJSON.instance.ProductsFromJSON.TryGetValue(id, out productInfo))
+        {
+            MyDebug.Log(id + " not found in the JSON");
+            return null;
+        }
+
+        ProductObjectContainer poc = Instantiate(prefab, _models).GetComponent<ProductObjectContainer>();
+        setProductObject(poc);
+        poc.PlaceContainer();
+        RoomController.instance.AddProductToCurrentRoom(poc.ProductObject);
+        PIYRController.instance.ActiveProductObjectContainer = poc;
+        string bundleUrl = ProductInfoDownloaderJSON.instance.GetProductInfoFromJson.config.asset_path.Replace("$file$", id).Replace("$version$", productInfo.version);
+        poc.GetComponent<AssetLoaderController>().LoadBundle("rootObject", bundleUrl, id);
+        return poc;
     }
 
     /// <summary>
@@ -251,7 +330,7 @@ public class ExternalAssetController : MonoBehaviour {
         // Builds the bundle URL from the JSON asset_path template by filling in $file$ with the
         // product id and, below, $version$ with its version.
         url = ProductInfoDownloaderJSON.instance.GetProductInfoFromJson.config.asset_path.Replace("$file$", p.Id.ToString());
-        ProductInfoDownloaderJSON.JSON.ProductInfo productInfo;
+        AssetApiModel productInfo;
         bool contains = ProductInfoDownloaderJSON.instance.ProductsFromJSON.TryGetValue(p.Id, out productInfo);
         if (contains)
         {
@@ -290,7 +369,7 @@ public class ExternalAssetController : MonoBehaviour {
     /// Gives every material with an _RSRM property the environment map; shaders unsupported on this
     /// device are looked up again by name first.
     /// </summary>
-    private void ApplyEnvironmentMap(params GameObject[] objs)
+    public void ApplyEnvironmentMap(params GameObject[] objs)
     {
         Texture rsrm = EnvironmentController.RSRM;
 

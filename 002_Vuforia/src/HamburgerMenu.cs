@@ -34,8 +34,8 @@ public class HamburgerMenu : MonoBehaviour
             // is flipped so the following SetUnits call is not skipped by its equality check.
             if (_isMetric)
             {
-                _mInput.text = MetricToImperial(_defaultHeightMetric).ToString();
-                _cmInput.text = MetricToImperial(120).ToString();
+                _mInput.text = MetricToImperial(_defaultHeightMetric).x.ToString();
+                _cmInput.text = MetricToImperial(_defaultHeightMetric).y.ToString();
                 // SetUnits returns early when the flag already matches, so it must differ from the
                 // requested unit first.
                 _isMetric = false;

@@ -153,6 +153,18 @@ public class HostPluginInterface: MonoBehaviour
 		}
     }
 
+    public void LogStats(string key, string site, string customProps) {
+        MyDebug.Log("Called LogStats(key,site,customprops) with key: " + key + ", site: " + site + ", customprops: " + customProps);
+		if (jo == null)
+		{
+			MyDebug.Log ("logStats: JO == NULL");
+		}
+		else
+		{
+			jo.CallStatic("logStats",key,site,customProps);
+		}
+    }
+
     public void ShowProductOverlay(string productId) {
         MyDebug.Log("Called ShowProductOverlay() with productID: " + productId);
 		if (jo == null)

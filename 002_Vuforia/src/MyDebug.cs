@@ -14,4 +14,20 @@ public class MyDebug  {
             Debug.Log(msg);
         }
     }
+
+    public static void LogError(string msg)
+    {
+        if (_showMessages)
+        {
+            Debug.LogError(msg);
+        }
+    }
+
+    public static void LogWarning(string msg)
+    {
+        if (_showMessages)
+        {
+            Debug.LogWarning(msg);
+        }
+    }
 }

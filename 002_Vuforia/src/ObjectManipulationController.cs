@@ -19,10 +19,24 @@ public class ObjectManipulationController : MonoBehaviour
     }
     [SerializeField]
     private bool _draggable = true;
+    public bool Draggable
+    {
+        set { _draggable = value; }
+    }
+    [SerializeField]
+    private bool _rotatable = true;
+    public bool Rotatable
+    {
+        set { _rotatable = value; }
+    }
     [SerializeField]
     private Vector2 _minMaxScale = new Vector2(0.5f, 2.0f);
     [SerializeField]
     private float _maxDistance = 10.0f;
+    public float MaxDistance
+    {
+        get { return _maxDistance; }
+    }
 
     private DetectTouchMovement _detector = new DetectTouchMovement();
 
@@ -107,7 +121,7 @@ public class ObjectManipulationController : MonoBehaviour
                 float newSca = _child.localScale.y;
                 _child.localPosition = new Vector3(_child.localPosition.x, _child.localPosition.y * (newSca / oldSca), _child.localPosition.z);
             }
-            if (Mathf.Abs(_detector.TurnAngleDelta) > 0.0f)
+            if (Mathf.Abs(_detector.TurnAngleDelta) > 0.0f && _rotatable)
             {
                 Vector3 rotationDeg = Vector3.zero;
                 // Negated so the model turns the same way as the fingers; only the local Y axis is
@@ -176,5 +190,17 @@ public class ObjectManipulationController : MonoBehaviour
                 _child.localPosition = new Vector3(_child.localPosition.x, 0f, _child.localPosition.z);
             }
         }
+    }
+
+    // The floor is at world height zero, as the distance checks above take it; a ray that misses
+    // it gives the world origin, as in ReposePosition.
+    public static Vector3 FindPointOnPlane(float maxDistance)
+    {
+        Ray ray = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
+        float enter;
+        Vector3 pos = new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter) ? ray.GetPoint(enter) : Vector3.zero;
+        Vector3 zeroableCameraPos = new Vector3(Camera.main.transform.position.x, 0f, Camera.main.transform.position.z);
+        float distance = Vector3.Distance(pos, zeroableCameraPos);
+        return (maxDistance > 0.0f && distance > maxDistance) ? Vector3.Lerp(zeroableCameraPos, pos, maxDistance / distance) : pos;
     }
 }

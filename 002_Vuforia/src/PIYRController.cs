@@ -1,8 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Google.ProtocolBuffers;
 
 /// <summary>
 /// Scene-wide controller: holds locale, language, marker mode and the active product, and drives
@@ -50,9 +50,71 @@ public class PIYRController : MonoBehaviour
 
     private Dictionary<string, string> _localeToLanguage;
 
+    [SerializeField]
+    private GameObject _arCam;
+    [SerializeField]
+    private Vuforia.MyTrackableEventHandler _trackingHandler;
+    [SerializeField]
+    private FavoriteMenu _favoriteMenu;
+    [SerializeField]
+    private ButtonSwapBehaviour _favoriteButton;
+    private ProductObjectContainer _activeProductObjectContainer;
+
+    public enum Mode { MarkerTracked, Gyro, Photo }
+    public Mode CurrentMode { get; set; }
+
+    public GameObject ArCam
+    {
+        get { return _arCam; }
+    }
+
+    public Vuforia.MyTrackableEventHandler TrackingHandler
+    {
+        get { return _trackingHandler; }
+    }
+
+    public string Locale
+    {
+        get { return _locale; }
+    }
+
     public string Language
     {
         get { return _language; }
+    }
+
+    // The active container is also the one the touch gestures move, turn and scale.
+    public ProductObjectContainer ActiveProductObjectContainer
+    {
+        get { return _activeProductObjectContainer; }
+        set
+        {
+            _activeProductObjectContainer = value;
+            _eac.Models.GetComponent<ObjectManipulationController>().ToggleManupulation(value ? value.transform : null);
+        }
+    }
+
+    public bool DoneNewFeatures
+    {
+        get { return PlayerPrefs.GetInt("DoneNewFeatures") == 1; }
+        set { PlayerPrefs.SetInt("DoneNewFeatures", value ? 1 : 0); }
+    }
+
+    public bool DoneTutorial
+    {
+        get { return PlayerPrefs.GetInt("DoneTutorial") == 1; }
+        set { PlayerPrefs.SetInt("DoneTutorial", value ? 1 : 0); }
+    }
+
+    // "B3B3B3" or "D8D8D8FF"; alpha is 1 when left out.
+    public static Color hexToColor(string hex)
+    {
+        float[] c = { 1f, 1f, 1f, 1f };
+        for (int i = 0; i < hex.Length / 2; i++)
+        {
+            c[i] = System.Convert.ToInt32(hex.Substring(i * 2, 2), 16) / 255f;
+        }
+        return new Color(c[0], c[1], c[2], c[3]);
     }
 
     public FiniteStateMachine CurrentFSM
@@ -326,8 +388,69 @@ public class PIYRController : MonoBehaviour
         }
     }
 
+    public void CreateMarkerModal()
+    {
+        AlertController.instance.CreateAlert("modal_PrintedCatalogue",
+            new string[] { "modal_PrintedCatalogue_Button_No", "modal_PrintedCatalogue_Button_Yes" },
+            new System.Action[] { delegate { AlertController.instance.RemoveAlert(); SetUsingMarker(false); },
+                delegate { AlertController.instance.RemoveAlert(); SetUsingMarker(true); } });
+    }
+
+    // A frame after the camera is switched on, the camera rig starts again level at that height, as
+    // SetUsingMarker(false) places it.
+    public IEnumerator ResetTracking(float height)
+    {
+        yield return null;
+        Camera.main.transform.parent.localPosition = new Vector3(0f, height, 0f);
+        Camera.main.transform.parent.localRotation = Quaternion.identity;
+    }
+
+    // Undoes TutorialController.SetPhotoMode; the marker modal that follows sets the marker use.
+    public IEnumerator GoToLiveFromTutorial()
+    {
+        RoomController.instance.ClearCurrentRoom();
+        _trackingHandler.transform.localPosition = Vector3.zero;
+        _trackingHandler.transform.localRotation = Quaternion.identity;
+        CurrentMode = _usingMarker ? Mode.MarkerTracked : Mode.Gyro;
+        Vuforia.TrackerManager.Instance.GetTracker<Vuforia.DeviceTracker>().Start();
+        yield return StartCoroutine(ResetTracking(150f));
+    }
+
+    public void ReturnToCatalogue()
+    {
+        HostPluginInterface.instance.QuitPlugin();
+    }
+
+    public void OpenShop(string url)
+    {
+        Application.OpenURL(url);
+    }
+
+    public void SetFavoriteButton(string id)
+    {
+        _favoriteButton.ToggleButton(_favoriteMenu.IsFavorite(id));
+    }
+
+    // Products without details (tutorial ones) leave the tray as it is.
+    public void SetProductInfoTray(string id)
+    {
+        Product p;
+        if (_eac.ProductDictionary.TryGetValue(id, out p) && p != null)
+        {
+            _productInfoBehaviour.SetProduct(p);
+        }
+        SetFavoriteButton(id);
+    }
+
+    // A new container for the same product at that pose; the source stays as it is.
+    public void SetActiveProduct(ProductObject po, Vector3 position, Quaternion rotation, Vector3 scale)
+    {
+        _eac.PlaceProduct(new ProductObject { _productID = po._productID, Pos = position, Rot = rotation, Scale = scale });
+    }
+
     public void SetUsingMarker(bool b)
     {
+        CurrentMode = b ? Mode.MarkerTracked : Mode.Gyro;
         // Placed objects are removed only when the mode really changes; choosing the same mode
         // keeps them.
         if (_usingMarker != b)

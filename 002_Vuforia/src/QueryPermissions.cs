@@ -11,6 +11,7 @@ public class QueryPermissions : MonoBehaviour {
   public GameObject FailedWSettings;
   public GameObject FailedWOSettings;
   public bool TriedSettings = false;
+  public SplashBehaviour Splash;
 
   public Permissions permission;
 
@@ -33,6 +34,7 @@ public class QueryPermissions : MonoBehaviour {
       TrackerManager.Instance.InitTracker<DeviceTracker>();
       PIYRController.instance.ArCam.SetActive(true);
       StartCoroutine(PIYRController.instance.ResetTracking(100f));
+      Splash.Start2();
     } else if (!hasSettingsShortcut) {
       PIYRController.instance.ReturnToCatalogue();
     } else {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Vuforia;
-using RenderHeads.Media.AVProVideo;
 
 /// <summary>
 /// Defines the phases of the tutorial.

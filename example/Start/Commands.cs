@@ -1,0 +1,197 @@
+// The start's typed commands: each one a user input or device event, as DESIGN.md lists them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Vuforia;
+
+static class Commands
+{
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    // Runs one command; returns the seconds the queue is held for.
+    public static float Run(string line)
+    {
+        string[] w = Words(line, 2);
+        string rest = w.Length > 1 ? w[1] : "";
+        string[] a = Words(rest, 4);
+        switch (w[0])
+        {
+            case "send":
+                a = Words(rest, 3);
+                Send(a[0], a[1], a.Length > 2 ? a[2] : null);
+                break;
+            case "click": Click(Words(rest, 1)[0]); break;
+            case "type":
+                a = Words(rest, 2);
+                InputField field = Find(a[0])?.GetComponent<InputField>();
+                if (field == null) break;
+                field.text = a.Length > 1 ? a[1] : "";
+                field.onEndEdit.Invoke(field.text);
+                break;
+            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); break;
+            case "touch": Input.SetTouch(int.Parse(a[0]), new Vector2(F(a[1]), F(a[2]))); break;
+            case "release": Input.EndTouch(int.Parse(a[0])); break;
+            case "gyro": Input.gyro.attitude = new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
+            case "focus":
+                bool focus = bool.Parse(a[0]);
+                Application.isFocused = focus;
+                foreach (MonoBehaviour mb in All().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
+                {
+                    MethodInfo m = mb.GetType().GetMethod("OnApplicationFocus", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (m != null && mb.enabled) m.Invoke(mb, new object[] { focus });
+                }
+                break;
+            case "marker":
+                var status = a[0] == "found" ? TrackableBehaviour.Status.TRACKED
+                    : a[0] == "extended" ? TrackableBehaviour.Status.EXTENDED_TRACKED : TrackableBehaviour.Status.NOT_FOUND;
+                Console.WriteLine("marker: " + TrackableBehaviour.SetStatusOfAll(status) + " target(s) changed");
+                break;
+            case "set":
+                a = rest.Split('=');
+                Environment.SetEnvironmentVariable(a[0].Trim(), a[1].Trim());
+                break;
+            case "wait": return F(a[0]);
+            case "screen": Screen(); break;
+            default: Console.WriteLine("unknown command"); break;
+        }
+        return 0;
+    }
+
+    // Splits on spaces into at most n words, the last taking the rest; "quoted words" may hold spaces.
+    static string[] Words(string s, int n)
+    {
+        var words = new List<string>();
+        s = s.Trim();
+        while (s.Length > 0)
+        {
+            bool quoted = s[0] == '"' && s.IndexOf('"', 1) > 0;
+            int end = quoted ? s.IndexOf('"', 1) : s.IndexOf(' ');
+            if (words.Count == n - 1 || end < 0) { words.Add(quoted && end == s.Length - 1 ? s.Substring(1, end - 1) : s); break; }
+            words.Add(quoted ? s.Substring(1, end - 1) : s.Substring(0, end));
+            s = s.Substring(end + 1).Trim();
+        }
+        return words.ToArray();
+    }
+
+    static float F(string s) { return float.Parse(s, Inv); }
+
+    // Every object of the scene in hierarchy order; with shownOnly, what the screen shows: active, not inside a menu whose
+    // animator is out of its "_Open" state (a closed menu is off the screen).
+    static IEnumerable<GameObject> All(bool shownOnly = false)
+    {
+        var stack = new Stack<Transform>(Player.SceneObjects.Select(g => g.transform).Reverse());
+        while (stack.Count > 0)
+        {
+            Transform t = stack.Pop();
+            Animator menu = t.GetComponent<Animator>();
+            if (shownOnly && (!t.gameObject.activeInHierarchy
+                || (menu != null && !menu.GetCurrentAnimatorStateInfo(0).IsName(menu.runtimeAnimatorController.name + "_Open")))) continue;
+            yield return t.gameObject;
+            for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+        }
+    }
+
+    // A UI element is shown when its rect (screen pixels) overlaps the screen; movers slide panels off it.
+    static bool OnScreen(GameObject go)
+    {
+        RectTransform rt = go.transform as RectTransform;
+        if (rt == null) return true;
+        Rect r = rt.rect;
+        Vector3 p = rt.position, s = rt.lossyScale;
+        return p.x + r.xMax * s.x > 0 && p.x + r.xMin * s.x < UnityEngine.Screen.width
+            && p.y + r.yMax * s.y > 0 && p.y + r.yMin * s.y < UnityEngine.Screen.height;
+    }
+
+    static GameObject Find(string name)
+    {
+        GameObject go = GameObject.Find(name) ?? All().FirstOrDefault(g => g.name == name);
+        if (go == null) Console.WriteLine("no such object");
+        return go;
+    }
+
+    static void Send(string name, string method, string arg)
+    {
+        GameObject go = Find(name);
+        if (go == null) return;
+        if (arg == null) { go.SendMessage(method); return; }
+        MethodInfo m = go.GetComponents<MonoBehaviour>()
+            .Select(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1))
+            .FirstOrDefault(x => x != null);
+        Type type = m == null ? typeof(string) : m.GetParameters()[0].ParameterType;
+        go.SendMessage(method, type == typeof(string) ? arg : Convert.ChangeType(arg, type, Inv));
+    }
+
+    static string Label(Component c)
+    {
+        Text t = c.GetComponentInChildren<Text>();
+        return t == null ? "" : t.text;
+    }
+
+    static void Click(string label)
+    {
+        foreach (GameObject go in All(true).Where(OnScreen))
+        {
+            Selectable s = go.GetComponent<Button>() ?? (Selectable)go.GetComponent<Toggle>();
+            if (s == null || !s.IsInteractable()) continue;
+            if (go.name != label && !go.GetComponentsInChildren<Text>().Any(t => t.text == label)) continue;
+            Button b = s as Button;
+            if (b != null) b.onClick.Invoke();
+            else ((Toggle)s).isOn = !((Toggle)s).isOn;
+            return;
+        }
+        Console.WriteLine("no such button");
+    }
+
+    static string V(Vector3 v) { return string.Format(Inv, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z); }
+
+    static string Pose(Transform t)
+    {
+        return "pos=" + V(t.position) + " rot=" + V(t.eulerAngles) + " scale=" + V(t.lossyScale);
+    }
+
+    // Where a world point shows on the screen, in pixels (z: its distance along the view).
+    static Vector3 ToScreen(Camera cam, Vector3 world)
+    {
+        Vector3 v = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
+        float h = (float)Math.Tan(cam.fieldOfView * Math.PI / 360) * v.z;
+        return new Vector3((v.x / (h * cam.aspect) + 1) / 2 * UnityEngine.Screen.width, (v.y / h + 1) / 2 * UnityEngine.Screen.height, v.z);
+    }
+
+    static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+    static string OneLine(string s) { return s.Replace("\r", "").Replace("\n", "\\n"); }
+
+    // Prints what the screen shows: texts, buttons, toggles, the camera, placed models and doors.
+    static void Screen()
+    {
+        Transform models = ExternalAssetController.instance == null ? null : ExternalAssetController.instance.Models;
+        foreach (GameObject go in All(true).Where(OnScreen))
+        {
+            Transform t = go.transform;
+            Text text = go.GetComponent<Text>();
+            Selectable s = go.GetComponent<Selectable>();
+            // A button's or toggle's own text is its label, shown on its line.
+            if (text != null && s == null && (t.parent == null || t.parent.GetComponent<Selectable>() == null))
+                Console.WriteLine("text " + Path(t) + ": " + OneLine(text.text));
+            if (s is InputField) Console.WriteLine("input " + Path(t) + ": " + OneLine(((InputField)s).text));
+            else if (s != null)
+                Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
+                    + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
+            if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
+                Console.WriteLine("model " + Path(t) + " " + Pose(t));
+            ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
+            if (door != null)
+                Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress));
+            if (go.GetComponent<WorldButton>() != null && Camera.main != null)
+                Console.WriteLine("world button " + Path(t) + " " + Pose(t) + " screen=" + V(ToScreen(Camera.main, t.position)));
+        }
+        if (Camera.main != null) Console.WriteLine("camera " + Path(Camera.main.transform) + " " + Pose(Camera.main.transform));
+        Console.WriteLine("end screen");
+    }
+}
