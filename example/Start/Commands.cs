@@ -16,10 +16,10 @@ static class Commands
     // Runs one command; returns the seconds the queue is held for.
     public static float Run(string line)
     {
-        string[] w = Words(line, 2);
-        string rest = w.Length > 1 ? w[1] : "";
+        int space = line.IndexOf(' ');
+        string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
         string[] a = Words(rest, 4);
-        switch (w[0])
+        switch (space < 0 ? line : line.Substring(0, space))
         {
             case "send":
                 a = Words(rest, 3);

@@ -45,6 +45,7 @@ namespace UnityEngine.StandIn
                     b.started = true;
                     if (Call(b, "Start") is IEnumerator e && b is MonoBehaviour m) m.StartCoroutine(e);
                 }
+            Physics.Step(deltaTime);
             foreach (Behaviour b in behaviours.ToArray()) if (b.on && b.started) Call(b, "Update");
             Resume(false);
             foreach (Behaviour b in behaviours.ToArray()) if (b.on && b.started) Call(b, "LateUpdate");
