@@ -224,7 +224,7 @@ public class TouchMovementHelper {
 				// A null entry is stored for touches outside every region, so the finger is
 				// remembered and is not retried while it stays down.
 				touchMap[nextTouch.fingerId] = TouchStart(nextTouch.fingerId, nextTouch.position);
-			} else {
+			} else if (touch != null) {
 				TouchHold(touch, nextTouch.position);
 			}
 			lostTouchKeys.Remove(nextTouch.fingerId);
@@ -235,7 +235,9 @@ public class TouchMovementHelper {
 		foreach (int lostKey in lostTouchKeys) {
 			TouchInfo lostTouch;
 			touchMap.TryGetValue(lostKey, out lostTouch);
-			TouchEnd(lostTouch);
+			if (lostTouch != null) {
+				TouchEnd(lostTouch);
+			}
 			touchMap.Remove(lostKey);
 		}
 	}
