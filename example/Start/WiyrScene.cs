@@ -24,11 +24,13 @@ static class WiyrScene
         mc.RotationStickRegion = Ui("RotationStickRegion", c, 300, -700, 400, 400).GetComponent<RectTransform>();
         Image left = Img("Left Stick", mc.TranslationStickRegion);
         Image right = Img("Right Stick", mc.RotationStickRegion);
+        left.sprite = right.sprite = Sprite("stick");
         GameObject instructions = Ui("Instructions", c, 0, 0, 1080, 1400, false);
         Image instructionImage = Img("InstructionImage", instructions.transform);
         Toggle hamburger = Tgl("Hamburger", c, null, false, instructions, "SetActive", null, -460, 880);
 
         // The controller and the room loader under it: the room bundle for the locale is placed when it has arrived.
+        Go("EnvironmentController").Add<EnvironmentController>("_environmentMap", new Texture2D(1, 1) { name = "environment map" });
         GameObject controller = Go("WIYRController");
         WIYRController wiyr = controller.Add<WIYRController>();
         Btn("Home", c, null, wiyr, "Home", x: 460, y: 880);
@@ -45,11 +47,11 @@ static class WiyrScene
 
         // The button put at each door's trigger.
         GameObject button = Go("AnimationButton");
-        button.Add<MeshRenderer>();
+        button.Add<MeshRenderer>("_materials", new[] { new Material(Shader.Find("Billboard")) { name = "billboard" } });
         button.Add<SphereCollider>();
         button.Add<WorldButton>();
         Set(wiyr, "_mc", mc, "_eac", eac, "_animationButtonPrefab", Asset(button), "_hamburgerToggle", hamburger,
-            "_leftStickSprite", left.rectTransform, "_rightStickSprite", right.rectTransform, "_stickOffsetMultiplier", 0.25f,
+            "_leftStickSprite", left.rectTransform, "_rightStickSprite", right.rectTransform, "_stickOffsetMultiplier", 2f,
             "_instructionImage", instructionImage.gameObject, "_imageWithGyro", Sprite("instructions with gyroscope"),
             "_imageWithoutGyro", Sprite("instructions without gyroscope"));
     }

@@ -176,7 +176,8 @@ namespace UnityEngine
                 });
             else if (type == typeof(Material))
             {
-                if (!materials.TryGetValue(value, out var m)) materials[value] = m = new Material(Shader.Find("Standard")) { name = value };
+                // The app's shader, with an empty environment-map slot _RSRM.
+                if (!materials.TryGetValue(value, out var m)) { materials[value] = m = new Material(Shader.Find("Standard")) { name = value }; m.SetTexture("_RSRM", null); }
                 assign(m);
             }
             else assign(Convert(value, type));
