@@ -163,6 +163,15 @@ static class Commands
         return new Vector3((v.x / (h * cam.aspect) + 1) / 2 * UnityEngine.Screen.width, (v.y / h + 1) / 2 * UnityEngine.Screen.height, v.z);
     }
 
+    // The turn a billboard shader gives the button: its material's _Billboard_Matrix (a camera's rotation, z flipped).
+    static string Billboard(GameObject go)
+    {
+        Material m = go.GetComponent<MeshRenderer>().sharedMaterial;
+        if (m == null || !m.HasProperty("_Billboard_Matrix")) return "";
+        Matrix4x4 b = m.GetMatrix("_Billboard_Matrix");
+        return " billboard=" + V(Quaternion.LookRotation(new Vector3(-b.m02, -b.m12, -b.m22), new Vector3(b.m01, b.m11, b.m21)).eulerAngles);
+    }
+
     static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
     static string OneLine(string s) { return s.Replace("\r", "").Replace("\n", "\\n"); }
@@ -179,6 +188,8 @@ static class Commands
             // A button's or toggle's own text is its label, shown on its line.
             if (text != null && s == null && (t.parent == null || t.parent.GetComponent<Selectable>() == null))
                 Console.WriteLine("text " + Path(t) + ": " + OneLine(text.text));
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null && s == null) Console.WriteLine("image " + Path(t) + " \"" + image.sprite.name + "\" pos=" + V(t.position));
             if (s is InputField) Console.WriteLine("input " + Path(t) + ": " + OneLine(((InputField)s).text));
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
@@ -187,9 +198,10 @@ static class Commands
                 Console.WriteLine("model " + Path(t) + " " + Pose(t));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
             if (door != null)
-                Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress));
+                Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress)
+                    + (door.RootObjectHiddenAtStart == null ? "" : door.RootObjectHiddenAtStart.activeSelf ? " inside=shown" : " inside=hidden"));
             if (go.GetComponent<WorldButton>() != null && Camera.main != null)
-                Console.WriteLine("world button " + Path(t) + " " + Pose(t) + " screen=" + V(ToScreen(Camera.main, t.position)));
+                Console.WriteLine("world button " + Path(t) + " " + Pose(t) + " screen=" + V(ToScreen(Camera.main, t.position)) + Billboard(go));
         }
         if (Camera.main != null) Console.WriteLine("camera " + Path(Camera.main.transform) + " " + Pose(Camera.main.transform));
         Console.WriteLine("end screen");

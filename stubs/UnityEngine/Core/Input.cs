@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static Vector3 acceleration => gyro.gravity;
-        public static DeviceOrientation deviceOrientation => DeviceOrientation.Portrait;
+        public static DeviceOrientation deviceOrientation => (DeviceOrientation)System.Enum.Parse(typeof(DeviceOrientation), StandIn.Settings.Get("DEVICE_ORIENTATION", "Portrait"));
         public static bool mousePresent => false;
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];

@@ -49,10 +49,21 @@ namespace UnityEngine.StandIn
             foreach (Behaviour b in behaviours.ToArray()) if (b.on && b.started) Call(b, "Update");
             Resume(false);
             foreach (Behaviour b in behaviours.ToArray()) if (b.on && b.started) Call(b, "LateUpdate");
+            foreach (Behaviour cam in behaviours.ToArray()) if (cam.on && cam is Camera c) Render(c);
             Resume(true);
             for (List<Object> due = Due(); due.Count > 0; due = Due()) foreach (Object o in due) DestroyNow(o);
             Input.EndFrame();
             LoadPendingScene();
+        }
+
+        // Nothing is drawn; each active renderer's started scripts hear OnWillRenderObject with the camera as Camera.current.
+        static void Render(Camera cam)
+        {
+            Camera.current = cam;
+            foreach (GameObject root in roots.ToArray())
+                foreach (Renderer r in root.GetComponentsInChildren<Renderer>())
+                    if (r.enabled) foreach (Behaviour b in r.gameObject.GetComponents<Behaviour>()) if (b.on && b.started) Call(b, "OnWillRenderObject");
+            Camera.current = null;
         }
 
         static List<Object> Due()

@@ -19,8 +19,8 @@ namespace UnityEngine
             }
         }
 
-        // Only set while rendering, and nothing is rendered.
-        public static Camera current => null;
+        // Only set while the player "renders" (calls OnWillRenderObject); nothing is drawn.
+        public static Camera current { get; internal set; }
 
         public Matrix4x4 cameraToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1, 1, -1));
 

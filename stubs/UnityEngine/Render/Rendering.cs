@@ -41,6 +41,7 @@ namespace UnityEngine
         public void SetTexture(string name, Texture t) => props[name] = t;
         public Texture GetTexture(string name) => props.TryGetValue(name, out var t) ? t as Texture : null;
         public void SetMatrix(int id, Matrix4x4 m) => props[Shader.NameOf(id)] = m;
+        public Matrix4x4 GetMatrix(string name) => props.TryGetValue(name, out var m) ? (Matrix4x4)m : default;
     }
 
     public class Renderer : Component
