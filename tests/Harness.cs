@@ -33,21 +33,34 @@ public static class Harness
         {
             if (_service == null)
             {
-                var l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                _port = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-                _service = Start(Dll("stubs/CatalogueService", "CatalogueService"), "CATALOGUE_PORT=" + _port);
-                _service.BeginOutputReadLine();
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => _service.Kill();
-                for (int i = 0; i < 100; i++)
-                {
-                    try { new TcpClient("127.0.0.1", _port).Dispose(); break; }
-                    catch (SocketException) { System.Threading.Thread.Sleep(100); }
-                }
+                _port = FreePort();
+                _service = StartService(_port);
             }
             return "http://127.0.0.1:" + _port;
         }
+    }
+
+    public static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    // Starts the catalogue service on the port and waits until it answers; it is stopped when the tests end.
+    public static Process StartService(int port)
+    {
+        Process service = Start(Dll("stubs/CatalogueService", "CatalogueService"), "CATALOGUE_PORT=" + port);
+        service.BeginOutputReadLine();
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => service.Kill();
+        for (int i = 0; i < 100; i++)
+        {
+            try { new TcpClient("127.0.0.1", port).Dispose(); break; }
+            catch (SocketException) { System.Threading.Thread.Sleep(100); }
+        }
+        return service;
     }
 
     static Process Start(string dll, params string[] settings)
@@ -67,20 +80,25 @@ public static class Harness
         return Process.Start(info);
     }
 
-    public static string NewDataPath()
+    // A fresh persistentDataPath; pass the same one to Play again for a restart of the program.
+    public static DirectoryInfo NewDataPath()
     {
-        string path = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(path);
-        return path;
+        return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N")));
     }
 
-    // Runs the start with the given commands (one a line) and settings in dataPath; returns what it printed.
-    public static string Play(string dataPath, string commands, params string[] settings)
+    // Starts the program in dataPath with the given settings, against the shared catalogue service.
+    public static Process Launch(DirectoryInfo dataPath, params string[] settings)
     {
         var all = new System.Collections.Generic.List<string>(settings);
-        all.Insert(0, "PLAYER_DATA_PATH=" + dataPath);
+        all.Insert(0, "PLAYER_DATA_PATH=" + dataPath.FullName);
         all.Insert(1, "HOST_SERVICE_DOMAIN=" + ServiceDomain);
-        Process p = Start(Dll("example/Start", "Start"), all.ToArray());
+        return Start(Dll("example/Start", "Start"), all.ToArray());
+    }
+
+    // Runs the start with the given commands (one a line, or "; " between them) and settings in dataPath; returns what it printed.
+    public static string Play(DirectoryInfo dataPath, string commands, params string[] settings)
+    {
+        Process p = Launch(dataPath, settings);
         var output = p.StandardOutput.ReadToEndAsync();
         p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
         p.StandardInput.Close();
