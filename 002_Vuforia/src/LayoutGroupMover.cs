@@ -78,8 +78,8 @@ public class LayoutGroupMover : MonoBehaviour
 
         float startingPos = lg.spacing;
 
-        // Reads the field rather than the open parameter, and does not toggle it afterwards, so
-        // repeated calls always move the same way.
+        // Reads the field rather than the open parameter; each completed move flips it, so the
+        // next call goes the other way.
         if (_open)
         {
             while (elapsedTime < seconds)
@@ -101,6 +101,8 @@ public class LayoutGroupMover : MonoBehaviour
             }
             lg.spacing = begin;
         }
+
+        _open = !_open;
     }
 
     public void test(bool b)

@@ -212,6 +212,7 @@ static class PiyrScene
         Tgl("InstructionsButton", menuPanel, "Menu_instructions", false, y: 700);
         Txt("Instructions_text", menuPanel, null, 0, 500);
         Text faq = Txt("FAQ_text", menuPanel, null, 0, 300);
+        faq.gameObject.Add<IsMultiline>();
         Txt("Menu_units", menuPanel, null, 0, 100);
         HamburgerMenu hm = menuPanel.gameObject.Add<HamburgerMenu>("_activeColor", Color.black, "_inactiveColor", new Color(0.5f, 0.5f, 0.5f, 1f));
         Set(hm, "_metricButton", Btn("Metric", menuPanel, "Menu_metric", hm, "SetUnits", true, -200, 0).image,
