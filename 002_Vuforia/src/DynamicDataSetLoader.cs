@@ -21,15 +21,15 @@ public class DynamicDataSetLoader : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Copies other's declared fields and writable properties onto comp; returns null when the
-	/// runtime types differ. Property setters that throw are skipped silently.
+	/// Copies the fields and writable properties T declares from other onto comp; returns null when
+	/// the runtime types differ. Property setters that throw are skipped silently.
 	/// </summary>
 	public static T GetCopyOf<T>(Component comp, T other) where T : Component
 	{
 		Type type = comp.GetType();
 		if (type != other.GetType()) return null; // type mis-match
 		BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Default | BindingFlags.DeclaredOnly;
-		PropertyInfo[] pinfos = type.GetProperties(flags);
+		PropertyInfo[] pinfos = typeof(T).GetProperties(flags);
 		foreach (var pinfo in pinfos) {
 			if (pinfo.CanWrite) {
 				try {
@@ -38,7 +38,7 @@ public class DynamicDataSetLoader : MonoBehaviour {
 				catch { }
 			}
 		}
-		FieldInfo[] fields = type.GetFields(flags);
+		FieldInfo[] fields = typeof(T).GetFields(flags);
 		foreach (var field in fields) {
 			field.SetValue(comp, field.GetValue(other));
 		}
@@ -62,7 +62,7 @@ public class DynamicDataSetLoader : MonoBehaviour {
 			if (tb.name == "New Game Object") {
 				MyDebug.Log(tb.TrackableName);
 				ImageTargetBehaviour itb = PIYRController.instance.TrackingHandler.gameObject.AddComponent<ImageTargetBehaviour>();
-				GetCopyOf<TrackableBehaviour>(tb, itb);
+				GetCopyOf<TrackableBehaviour>(itb, tb);
 				objectToDisable = tb.gameObject;
 
 				// The tracker is stopped before activating a data set and started again

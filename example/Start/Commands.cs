@@ -167,7 +167,7 @@ static class Commands
 
     static string OneLine(string s) { return s.Replace("\r", "").Replace("\n", "\\n"); }
 
-    // Prints what the screen shows: texts, buttons, toggles, the camera, placed models and doors.
+    // Prints what the screen shows: texts, buttons, toggles, images, marker targets, the camera, placed models and doors.
     static void Screen()
     {
         Transform models = ExternalAssetController.instance == null ? null : ExternalAssetController.instance.Models;
@@ -183,8 +183,14 @@ static class Commands
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
+            RawImage image = go.GetComponent<RawImage>();
+            if (image != null && image.texture != null) Console.WriteLine("image " + Path(t) + " " + image.texture.width + "x" + image.texture.height);
+            foreach (TrackableBehaviour target in go.GetComponents<TrackableBehaviour>())
+                Console.WriteLine("target " + Path(t) + " \"" + target.TrackableName + "\" " + target.CurrentStatus);
+            // A model whose renderers are all switched off (its marker lost) is hidden.
+            Renderer[] parts = go.GetComponentsInChildren<Renderer>();
             if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
-                Console.WriteLine("model " + Path(t) + " " + Pose(t));
+                Console.WriteLine("model " + Path(t) + " " + Pose(t) + (parts.Length > 0 && !parts.Any(r => r.enabled) ? " hidden" : ""));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
             if (door != null)
                 Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress));

@@ -69,10 +69,12 @@ static class PiyrScene
         Btn("UseCatalogueButton", top, null, pc, "CreateMarkerModal", x: 300, active: false);
         Text version = Txt("Version", top, "", 0, -60);
         Button debug = Btn("Debug", top, null, y: -120);
-        Text gravity = Txt("Gravity", debug.transform);
-        Text productId = Txt("Product Id", debug.transform);
-        Text objectTransform = Txt("Object Transform", debug.transform);
-        Text cameraTransform = Txt("Camera Transform", debug.transform);
+        Transform debugTexts = Ui("Debug Texts", debug.transform).transform;
+        Text gravity = Txt("Gravity", debugTexts);
+        Text productId = Txt("Product Id", debugTexts);
+        Text objectTransform = Txt("Object Transform", debugTexts);
+        Text cameraTransform = Txt("Camera Transform", debugTexts);
+        debugTexts.gameObject.Add<ObjectDebugBehaviour>("_debugText", Txt("Object Debug", debugTexts), "_markerTracking", models, "_markerlessTracking", models);
 
         // First launch: the instruction pages and the question whether the printed catalogue is at hand.
         Mover grey = Img("GreyTransparant", c).gameObject.Add<Mover>("seconds", 0.5f);
