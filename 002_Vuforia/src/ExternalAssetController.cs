@@ -616,7 +616,7 @@ public class ExternalAssetController : MonoBehaviour {
 
             // Check if a model is present
             if (_markerParent.childCount > 1)
-                child = _markerParent.FindChild("model");
+                child = FindModel(_markerParent);
 
             // Reset its position to default
             if (child != null)
@@ -628,7 +628,7 @@ public class ExternalAssetController : MonoBehaviour {
         else if (_markerlessParent.childCount > 1)
         {
             // Check if a model is present
-            child = _markerlessParent.FindChild("model");
+            child = FindModel(_markerlessParent);
 
             // Rotate it to face the camera
             if (child != null)
@@ -643,6 +643,17 @@ public class ExternalAssetController : MonoBehaviour {
         {
             return;
         }
+    }
+
+    // The model LoadBundle placed, else the active product's container (products placed from the menus).
+    private Transform FindModel(Transform parent)
+    {
+        Transform model = parent.FindChild("model");
+        if (model == null && PIYRController.instance.ActiveProductObjectContainer != null)
+        {
+            model = PIYRController.instance.ActiveProductObjectContainer.transform;
+        }
+        return model;
     }
 
     private string ProductsBaseUrl

@@ -83,13 +83,14 @@ public class PIYRController : MonoBehaviour
         get { return _language; }
     }
 
-    // The active container is also the one the touch gestures move, turn and scale.
+    // The active container is also the one the touch gestures move, turn and scale; its product is the active product.
     public ProductObjectContainer ActiveProductObjectContainer
     {
         get { return _activeProductObjectContainer; }
         set
         {
             _activeProductObjectContainer = value;
+            _activeProduct = value ? value.Product : null;
             _eac.Models.GetComponent<ObjectManipulationController>().ToggleManupulation(value ? value.transform : null);
         }
     }

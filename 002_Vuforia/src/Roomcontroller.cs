@@ -261,6 +261,11 @@ public class RoomController : MonoBehaviour
         PIYRController.instance.ActiveProduct = null;
     }
 
+    public void CopyProduct()
+    {
+        CopyProduct(PIYRController.instance.ActiveProductObjectContainer);
+    }
+
     public void CopyProduct(ProductObjectContainer poc)
     {
         if (poc == null)

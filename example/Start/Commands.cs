@@ -34,7 +34,16 @@ static class Commands
                 field.onEndEdit.Invoke(field.text);
                 break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); break;
-            case "touch": Input.SetTouch(int.Parse(a[0]), new Vector2(F(a[1]), F(a[2]))); break;
+            case "touch":
+                // A finger going down raises the pointer-down wiring of the shown objects under it, as Unity's EventSystem does.
+                int finger = int.Parse(a[0]);
+                Vector2 at = new Vector2(F(a[1]), F(a[2]));
+                bool down = !Enumerable.Range(0, Input.touchCount).Any(i => Input.GetTouch(i).fingerId == finger);
+                Input.SetTouch(finger, at);
+                if (down)
+                    foreach (PointerDown p in All(true).Where(g => Contains(g, at)).Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
+                        p.onPointerDown.Invoke();
+                break;
             case "release": Input.EndTouch(int.Parse(a[0])); break;
             case "gyro": Input.gyro.attitude = new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
             case "focus":
@@ -105,6 +114,15 @@ static class Commands
         Vector3 p = rt.position, s = rt.lossyScale;
         return p.x + r.xMax * s.x > 0 && p.x + r.xMin * s.x < UnityEngine.Screen.width
             && p.y + r.yMax * s.y > 0 && p.y + r.yMin * s.y < UnityEngine.Screen.height;
+    }
+
+    static bool Contains(GameObject go, Vector2 at)
+    {
+        RectTransform rt = go.transform as RectTransform;
+        if (rt == null) return false;
+        Rect r = rt.rect;
+        Vector3 p = rt.position, s = rt.lossyScale;
+        return at.x >= p.x + r.xMin * s.x && at.x <= p.x + r.xMax * s.x && at.y >= p.y + r.yMin * s.y && at.y <= p.y + r.yMax * s.y;
     }
 
     static GameObject Find(string name)
@@ -183,8 +201,13 @@ static class Commands
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
-            if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
-                Console.WriteLine("model " + Path(t) + " " + Pose(t));
+            // Images: a button's own only when tinted.
+            Graphic image = go.GetComponent<Image>() ?? (Graphic)go.GetComponent<RawImage>();
+            if (image != null && (s == null || image.color != Color.white))
+                Console.WriteLine("image " + Path(t) + (image.color == Color.white ? "" : " color=" + image.color));
+            // Placed models, their parts, and what their containers show (the model, a spinner while it downloads).
+            if (go.name == "model" || t.parent?.name == "model" || (models != null && (t.parent == models || t.parent?.parent == models) && go.name != "ImageTargetFound"))
+                Console.WriteLine("model " + Path(t) + " " + Pose(t) + (go.GetComponent<BoxCollider>() != null ? " collider" : ""));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
             if (door != null)
                 Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress));

@@ -58,6 +58,8 @@ static class PiyrScene
         GameObject canvas = Ui("Canvas Portrait", null, Screen.width / 2f, Screen.height / 2f, Screen.width, Screen.height);
         canvas.Add<Canvas>();
         Transform c = canvas.transform;
+        // A full-screen banner behind the GUI: a finger going down on it lets the placed product be dragged.
+        On(Ui("Banner", c, 0, 0, Screen.width, Screen.height).Add<PointerDown>().onPointerDown, omc, "RayBanner");
         GameObject photoBackground = Ui("PhotoBackground", c, active: false);
         Canvas bg = photoBackground.Add<Canvas>();
         Img("Photo", photoBackground.transform);
@@ -189,6 +191,7 @@ static class PiyrScene
         On(swap.onClick, itemInfoScript, "ToggleSwapping");
         On(swap.onClick, mc, "CloseAllButThisSwap", categoryAnim);
         Btn("Delete Button", tools, null, rc, "DeleteProductFromCurrentRoom", x: 0);
+        Btn("Copy Button", tools, null, rc, "CopyProduct", x: 75);
         Button list = Btn("Info List Button", tools, null, infoView, "CreateProducts", x: 150);
         Button favourites = Btn("Favourites Button", tools, "Menu_favourites", favouritesAnim, "SetTrigger", "Toggle", 300);
         Button gallery = Btn("Gallery Button", tools, "Menu_gallery", galleryAnim, "SetTrigger", "Toggle", 450);
@@ -328,7 +331,7 @@ static class PiyrScene
             "_addProductPrefab", tutorialItems[0], "_addSecondProductPrefab", tutorialItems[1], "_swapProductPrefab", tutorialItems[2],
             "_moveProductTarget", new Vector3(0, 0, 20), "_rotateProductTarget", new Vector3(0, 90, 0),
             "_moveSecondProductTarget", new Vector3(-20, 0, 20), "_rotateSecondProductTarget", new Vector3(0, 270, 0), "_bg", bg,
-            "_buttons", Named("Add Button", "Swap_button", "Info Button", "Delete Button", "Info List Button", "Favourites Button", "Gallery Button",
+            "_buttons", Named("Add Button", "Swap_button", "Info Button", "Delete Button", "Copy Button", "Info List Button", "Favourites Button", "Gallery Button",
                 "Categories Button", "Repose Button", "Photo Button", "Item Button").Select(go => go.GetComponent<Button>()).ToArray());
         Set(gui, "_faqText", faq, "_menuGameObjects", Named("Arrow Left", "Arrow Right", "Bottom Bar", "Bottom Menu", "Canvas Portrait",
             "CardboardController", "CardboardHead", "Center Buttons", "FAQButton", "GreyTransparant", "Hamburger", "ImageTarget",
