@@ -12,7 +12,8 @@ public class ProductListTests
     const string Content = "Canvas Portrait/Bottom Menu/Products/Content/", Item = "button " + Content;
     const string Model = "model ImageTarget/Models/model pos=(0.00, 0.00, 0.00) ";
     const string Debug = "text Canvas Portrait/Top Bar/Debug/Debug Texts/";
-    const string Turn = "touch 0 440 960; touch 1 640 960; touch 1 540 1060; release 0; release 1; wait 0.2";
+    // Both fingers near the model, the first on it, so neither drags it away while the other is up.
+    const string Turn = "touch 0 540 960; touch 1 740 960; touch 1 640 1060; release 1; release 0; wait 0.2";
 
     static string[] Screens(string output) { return output.Split("end screen"); }
 

@@ -34,7 +34,16 @@ static class Commands
                 field.onEndEdit.Invoke(field.text);
                 break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); break;
-            case "touch": Input.SetTouch(int.Parse(a[0]), new Vector2(F(a[1]), F(a[2]))); break;
+            case "touch":
+                // A finger going down raises the pointer-down wiring of the shown objects under it, as Unity's EventSystem does.
+                int finger = int.Parse(a[0]);
+                Vector2 at = new Vector2(F(a[1]), F(a[2]));
+                bool down = !Enumerable.Range(0, Input.touchCount).Any(i => Input.GetTouch(i).fingerId == finger);
+                Input.SetTouch(finger, at);
+                if (down)
+                    foreach (PointerDown p in All(true).Where(g => Contains(g, at)).Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
+                        p.onPointerDown.Invoke();
+                break;
             case "release": Input.EndTouch(int.Parse(a[0])); break;
             case "gyro": Input.gyro.attitude = new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
             case "focus":
@@ -105,6 +114,15 @@ static class Commands
         Vector3 p = rt.position, s = rt.lossyScale;
         return p.x + r.xMax * s.x > 0 && p.x + r.xMin * s.x < UnityEngine.Screen.width
             && p.y + r.yMax * s.y > 0 && p.y + r.yMin * s.y < UnityEngine.Screen.height;
+    }
+
+    static bool Contains(GameObject go, Vector2 at)
+    {
+        RectTransform rt = go.transform as RectTransform;
+        if (rt == null) return false;
+        Rect r = rt.rect;
+        Vector3 p = rt.position, s = rt.lossyScale;
+        return at.x >= p.x + r.xMin * s.x && at.x <= p.x + r.xMax * s.x && at.y >= p.y + r.yMin * s.y && at.y <= p.y + r.yMax * s.y;
     }
 
     static GameObject Find(string name)
@@ -188,20 +206,26 @@ static class Commands
             // A button's or toggle's own text is its label, shown on its line.
             if (text != null && s == null && (t.parent == null || t.parent.GetComponent<Selectable>() == null))
                 Console.WriteLine("text " + Path(t) + ": " + OneLine(text.text));
+            // Images (a button's own only when tinted): a texture's size, a named sprite and where it is, a tint.
             Image image = go.GetComponent<Image>();
-            if (image != null && image.sprite != null && s == null) Console.WriteLine("image " + Path(t) + " \"" + image.sprite.name + "\" pos=" + V(t.position));
+            RawImage raw = go.GetComponent<RawImage>();
+            Graphic graphic = (Graphic)image ?? raw;
+            if (graphic != null && (s == null || graphic.color != Color.white))
+                Console.WriteLine("image " + Path(t) + (raw != null && raw.texture != null ? " " + raw.texture.width + "x" + raw.texture.height : "")
+                    + (image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name) ? " \"" + image.sprite.name + "\" pos=" + V(t.position) : "")
+                    + (graphic.color == Color.white ? "" : " color=" + graphic.color));
             if (s is InputField) Console.WriteLine("input " + Path(t) + ": " + OneLine(((InputField)s).text));
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
-            RawImage raw = go.GetComponent<RawImage>();
-            if (raw != null && raw.texture != null) Console.WriteLine("image " + Path(t) + " " + raw.texture.width + "x" + raw.texture.height);
             foreach (TrackableBehaviour target in go.GetComponents<TrackableBehaviour>())
                 Console.WriteLine("target " + Path(t) + " \"" + target.TrackableName + "\" " + target.CurrentStatus);
-            // A model whose renderers are all switched off (its marker lost) is hidden.
+            // Placed models, their parts, and what their containers show (the model, a spinner while it downloads);
+            // a model whose renderers are all switched off (its marker lost) is hidden.
             Renderer[] parts = go.GetComponentsInChildren<Renderer>();
-            if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
-                Console.WriteLine("model " + Path(t) + " " + Pose(t) + (parts.Length > 0 && !parts.Any(r => r.enabled) ? " hidden" : ""));
+            if (go.name == "model" || t.parent?.name == "model" || (models != null && (t.parent == models || t.parent?.parent == models) && go.name != "ImageTargetFound"))
+                Console.WriteLine("model " + Path(t) + " " + Pose(t) + (go.GetComponent<BoxCollider>() != null ? " collider" : "")
+                    + (parts.Length > 0 && !parts.Any(r => r.enabled) ? " hidden" : ""));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
             if (door != null)
                 Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress)
