@@ -12,14 +12,15 @@ namespace com.unity3d.player
 
 namespace android.app
 {
-    // Permission answers come from DEVICE_CAMERA_PERMISSION and DEVICE_RATIONALE, read at each call.
+    // Permission answers come from DEVICE_CAMERA_PERMISSION and DEVICE_RATIONALE, read at each call; the permission dialog and a
+    // started activity come to the front (the app loses focus until the start's `focus true`).
     public class Activity
     {
         public int checkCallingOrSelfPermission(string permission) { return Settings.Flag("DEVICE_CAMERA_PERMISSION", true) ? 0 : -1; }
         public bool shouldShowRequestPermissionRationale(string permission) { return Settings.Flag("DEVICE_RATIONALE", false); }
-        public void requestPermissions(string[] permissions, int requestCode) { Console.WriteLine("activity: requestPermissions " + string.Join(" ", permissions)); }
+        public void requestPermissions(string[] permissions, int requestCode) { Console.WriteLine("activity: requestPermissions " + string.Join(" ", permissions)); UnityEngine.Application.isFocused = false; }
         public string getPackageName() { return "com.tordabex.ikeapot"; }
-        public void startActivity(android.content.Intent intent) { Console.WriteLine("activity: startActivity " + intent); }
+        public void startActivity(android.content.Intent intent) { Console.WriteLine("activity: startActivity " + intent); UnityEngine.Application.isFocused = false; }
     }
 }
 
