@@ -115,12 +115,12 @@ public class ScrollRectSnap : MonoBehaviour
         if (screens > 0)
         {
             points = new float[screens];
-            // With exactly one screen this divides by zero, giving infinity and then a first point
-            // of NaN, because 0 * infinity is NaN.
+            // With exactly one screen the step is infinite and that screen is the last one (1), so
+            // every snap lands on it.
             stepSize = 1 / (float)(screens - 1);
             for (int i = 0; i < screens; i++)
             {
-                points[i] = i * stepSize;
+                points[i] = screens > 1 ? i * stepSize : 1;
             }
         }
         else
