@@ -167,7 +167,7 @@ static class Commands
 
     static string OneLine(string s) { return s.Replace("\r", "").Replace("\n", "\\n"); }
 
-    // Prints what the screen shows: texts, buttons, toggles, the camera, placed models and doors.
+    // Prints what the screen shows: texts, buttons, toggles, images, marker targets, the camera, placed models and doors.
     static void Screen()
     {
         Transform models = ExternalAssetController.instance == null ? null : ExternalAssetController.instance.Models;
@@ -183,15 +183,22 @@ static class Commands
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
+            RawImage image = go.GetComponent<RawImage>();
+            if (image != null && image.texture != null) Console.WriteLine("image " + Path(t) + " " + image.texture.width + "x" + image.texture.height);
+            foreach (TrackableBehaviour target in go.GetComponents<TrackableBehaviour>())
+                Console.WriteLine("target " + Path(t) + " \"" + target.TrackableName + "\" " + target.CurrentStatus);
+            // A model whose renderers are all switched off (its marker lost) is hidden.
+            Renderer[] parts = go.GetComponentsInChildren<Renderer>();
             if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
-                Console.WriteLine("model " + Path(t) + " " + Pose(t));
+                Console.WriteLine("model " + Path(t) + " " + Pose(t) + (parts.Length > 0 && !parts.Any(r => r.enabled) ? " hidden" : ""));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
             if (door != null)
                 Console.WriteLine("door " + Path(door.AnimatedObjectAtStart) + " " + Pose(door.AnimatedObjectAtStart) + string.Format(Inv, " progress={0:F2}", door.animationProgress));
             if (go.GetComponent<WorldButton>() != null && Camera.main != null)
                 Console.WriteLine("world button " + Path(t) + " " + Pose(t) + " screen=" + V(ToScreen(Camera.main, t.position)));
         }
-        if (Camera.main != null) Console.WriteLine("camera " + Path(Camera.main.transform) + " " + Pose(Camera.main.transform));
+        if (Camera.main != null)
+            Console.WriteLine("camera " + Path(Camera.main.transform) + " " + Pose(Camera.main.transform) + (VuforiaRenderer.Instance.IsPaused ? " video paused" : ""));
         Console.WriteLine("end screen");
     }
 }

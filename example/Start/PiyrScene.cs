@@ -65,6 +65,7 @@ static class PiyrScene
         Transform top = Ui("Top Bar", c, 0, 880, 1080, 160).transform;
         Toggle hamburger = Tgl("Hamburger", top, null, true, pc, "HamburgerToggle", x: -460, active: false);
         Btn("Home", top, null, pc, "Home", x: 460);
+        Btn("Freeze", top, null, rig.Add<FreezeCameraBehaviour>(), "FreezeCamera", x: 150);
         Btn("FAQButton", top, "Menu_faq", hamburger, "set_isOn", false, -300, active: false);
         Btn("UseCatalogueButton", top, null, pc, "CreateMarkerModal", x: 300, active: false);
         Text version = Txt("Version", top, "", 0, -60);
