@@ -183,8 +183,8 @@ static class Commands
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
-            RawImage image = go.GetComponent<RawImage>();
-            if (image != null && image.texture != null) Console.WriteLine("image " + Path(t) + " " + image.texture.width + "x" + image.texture.height);
+            RawImage raw = go.GetComponent<RawImage>();
+            if (raw != null && raw.texture != null) Console.WriteLine("image " + Path(t) + " " + raw.texture.width + "x" + raw.texture.height);
             foreach (TrackableBehaviour target in go.GetComponents<TrackableBehaviour>())
                 Console.WriteLine("target " + Path(t) + " \"" + target.TrackableName + "\" " + target.CurrentStatus);
             // A model whose renderers are all switched off (its marker lost) is hidden.
