@@ -233,7 +233,8 @@ static class Commands
             if (go.GetComponent<WorldButton>() != null && Camera.main != null)
                 Console.WriteLine("world button " + Path(t) + " " + Pose(t) + " screen=" + V(ToScreen(Camera.main, t.position)) + Billboard(go));
         }
-        if (Camera.main != null) Console.WriteLine("camera " + Path(Camera.main.transform) + " " + Pose(Camera.main.transform));
+        if (Camera.main != null)
+            Console.WriteLine("camera " + Path(Camera.main.transform) + " " + Pose(Camera.main.transform) + (VuforiaRenderer.Instance.IsPaused ? " video paused" : ""));
         Console.WriteLine("end screen");
     }
 }
