@@ -17,7 +17,7 @@ public class FavoriteContainer : MonoBehaviour
 
 	/// <summary>
 	/// Returns false, and the object is destroyed at once, when the product is not in the current
-	/// product dictionary.
+	/// product dictionary or has no details there.
 	/// </summary>
 	public bool Create(FavoriteMenu menu, string productID)
 	{
@@ -78,7 +78,7 @@ public class FavoriteContainer : MonoBehaviour
 	{
 
 		//get image from API
-		if(ExternalAssetController.instance.ProductDictionary.ContainsKey(_productID)) {
+		if(ExternalAssetController.instance.ProductDictionary.ContainsKey(_productID) && ExternalAssetController.instance.ProductDictionary[_productID] != null) {
 			StartCoroutine(ExternalAssetController.instance.ProductDictionary[_productID].GetThumbnail(SetThumbnail));
 			return true;
 		}

@@ -431,6 +431,22 @@ public class PIYRController : MonoBehaviour
         _favoriteButton.ToggleButton(_favoriteMenu.IsFavorite(id));
     }
 
+    // The tray's favourite button, once it has switched: on adds the shown product to the
+    // favourites, off asks to remove it; the button then shows what the list holds.
+    public void FavoriteButtonChanged()
+    {
+        string id = _activeProductObjectContainer.ProductObject._productID;
+        if (_favoriteButton.IsOn())
+        {
+            _favoriteMenu.AddFavorites(id);
+        }
+        else if (_favoriteMenu.IsFavorite(id))
+        {
+            _favoriteMenu.Favorites[id].Unfavorite(true);
+        }
+        SetFavoriteButton(id);
+    }
+
     // Products without details (tutorial ones) leave the tray as it is.
     public void SetProductInfoTray(string id)
     {

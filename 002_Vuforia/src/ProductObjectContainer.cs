@@ -325,7 +325,9 @@ public class ProductObjectContainer : MonoBehaviour
         }
         else
         {
-            // A failed download removes the container, so no empty spinner is left in the room.
+            // A failed download removes the container and its product from the room, so no empty
+            // spinner is left and the room is saved without it.
+            RoomController.instance.RemoveProductFromCurrentRoom(_productObject);
             Destroy(gameObject);
         }
     }

@@ -118,12 +118,13 @@ public class RoomController : MonoBehaviour
         instance.CurrentRoom.Save();
         _RoomsContainer.Serialize();
         _galleryMenu.AddRoomToGallery(_currentRoom);
-        // Hold onto current product objects so they are not destroyed
-        // when we call new room
+        // The placed products carry into the new room, each container with a new ProductObject on
+        // its transform: the saved room's ones keep the saved poses.
         System.Collections.Generic.List<ProductObject> currentObjects = new System.Collections.Generic.List<ProductObject>();
         foreach (ProductObject po in _currentRoom._productObjects)
         {
-            currentObjects.Add(po);
+            po.Container.SetProductObject(po._productID, false);
+            currentObjects.Add(po.Container.ProductObject);
         }
         NewRoom();
         _currentRoom._productObjects = currentObjects;

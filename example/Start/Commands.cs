@@ -183,6 +183,13 @@ static class Commands
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
+            // The picture a graphic shows: its size, a sprite's name, the aspect its parent's fitter keeps.
+            Sprite sprite = go.GetComponent<Image>()?.sprite;
+            Texture pic = go.GetComponent<RawImage>() != null ? go.GetComponent<RawImage>().texture : sprite?.texture;
+            AspectRatioFitter fit = t.parent?.GetComponent<AspectRatioFitter>();
+            if (pic != null)
+                Console.WriteLine("picture " + Path(t) + " " + pic.width + "x" + pic.height + (string.IsNullOrEmpty(sprite?.name) ? "" : " \"" + sprite.name + "\"")
+                    + (fit == null ? "" : string.Format(Inv, " aspect={0:F2}", fit.aspectRatio)));
             if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
                 Console.WriteLine("model " + Path(t) + " " + Pose(t));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();

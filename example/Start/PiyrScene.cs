@@ -123,6 +123,7 @@ static class PiyrScene
         Button favourite = Btn("Favourite Button", productInfo.transform, null, x: 400);
         ButtonSwapBehaviour favouriteSwap = favourite.gameObject.Add<ButtonSwapBehaviour>("_activeSprite", Sprite("favourite"), "_inactiveSprite", Sprite("not favourite"));
         On(favourite.onClick, favouriteSwap, "ToggleButton");
+        On(favourite.onClick, pc, "FavoriteButtonChanged");
         ProductInfoBehaviour pib = productInfo.Add<ProductInfoBehaviour>("_idText", Txt("Id", productInfo.transform, ""),
             "_titleText", Txt("Title", productInfo.transform, ""), "_typeText", Txt("Type", productInfo.transform, ""),
             "_priceText", Txt("Price", productInfo.transform, ""), "_favoriteButton", favouriteSwap,
@@ -161,7 +162,7 @@ static class PiyrScene
         ClosePreviewedRoom close = options.Add<ClosePreviewedRoom>();
         GameObject photoBox = Ui("Photo Box", Ui("Container", options.transform).transform);
         photoBox.Add<AspectRatioFitter>();
-        Btn("Delete", options.transform, null, rc, "DeleteCurrentRoomModal", x: -300, y: -500);
+        Btn("Delete Room", options.transform, null, rc, "DeleteCurrentRoomModal", x: -300, y: -500);
         Btn("Load", options.transform, null, rc, "Load", y: -500);
         Btn("Share", options.transform, null, share, "SharePreview", x: 300, y: -500);
         On(Btn("Close", options.transform, null, close, "ClearCurrentlyPreviewedRoom", y: 550).onClick, optionsAnim, "SetTrigger", "Toggle");
