@@ -179,17 +179,17 @@ static class Commands
             // A button's or toggle's own text is its label, shown on its line.
             if (text != null && s == null && (t.parent == null || t.parent.GetComponent<Selectable>() == null))
                 Console.WriteLine("text " + Path(t) + ": " + OneLine(text.text));
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null && s == null) Console.WriteLine("image " + Path(t) + " \"" + image.sprite.name + "\" pos=" + V(t.position));
             if (s is InputField) Console.WriteLine("input " + Path(t) + ": " + OneLine(((InputField)s).text));
             else if (s != null)
                 Console.WriteLine((s is Button ? "button " : "toggle ") + Path(t) + " \"" + OneLine(Label(s)) + "\""
                     + (s is Toggle ? (((Toggle)s).isOn ? " on" : " off") : "") + (s.IsInteractable() ? "" : " disabled"));
-            // The picture a graphic shows: its size, a sprite's name, the aspect its parent's fitter keeps.
-            Sprite sprite = go.GetComponent<Image>()?.sprite;
-            Texture pic = go.GetComponent<RawImage>() != null ? go.GetComponent<RawImage>().texture : sprite?.texture;
-            AspectRatioFitter fit = t.parent?.GetComponent<AspectRatioFitter>();
-            if (pic != null)
-                Console.WriteLine("picture " + Path(t) + " " + pic.width + "x" + pic.height + (string.IsNullOrEmpty(sprite?.name) ? "" : " \"" + sprite.name + "\"")
-                    + (fit == null ? "" : string.Format(Inv, " aspect={0:F2}", fit.aspectRatio)));
+            // A raw image's texture size, and the aspect its parent's fitter keeps.
+            RawImage raw = go.GetComponent<RawImage>();
+            AspectRatioFitter fit = t.parent == null ? null : t.parent.GetComponent<AspectRatioFitter>();
+            if (raw != null && raw.texture != null) Console.WriteLine("image " + Path(t) + " " + raw.texture.width + "x" + raw.texture.height
+                + (fit == null ? "" : string.Format(Inv, " aspect={0:F2}", fit.aspectRatio)));
             if (go.name == "model" || (models != null && t.parent == models && go.name != "ImageTargetFound"))
                 Console.WriteLine("model " + Path(t) + " " + Pose(t));
             ObjectAnimationController door = go.GetComponent<ObjectAnimationController>();
