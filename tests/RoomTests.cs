@@ -139,8 +139,9 @@ public class RoomTests : IClassFixture<RoomTests.SavedRooms>
         DirectoryInfo d = Harness.NewDataPath();
         // The tray shows the placed product; its favourite button adds it when off, asks to remove it when on.
         const string Tray = "send FSM SwitchState ItemInfo; wait 0.2; click Favourite Button; wait 0.2; ";
-        string o = Harness.Play(d, Live + Place("Two-seat sofa bed, blue") + Tray + "click Favourites Button; wait 0.3; " + Place("Three-seat sofa, grey") + Tray
-            + "click Favourites Button; wait 0.5; screen; " + Tray + "click Yes; wait 0.2; click Favourite(Clone); wait 2; " + Tray + "screen");
+        string o = Harness.Play(d, Live + Place("Two-seat sofa bed, blue") + Tray + "click Favourites Button; wait 0.3; "
+            + Place("Three-seat sofa, grey") + Tray + "click Favourites Button; wait 0.5; screen; "
+            + Tray + "click Yes; wait 0.2; click Favourite(Clone); wait 2; " + Tray + "screen");
         string[] s = Screens(o);
         Assert.Contains("text Canvas Portrait/FavouritesMenu/Title: Favourites (2)", s[0]);
         Assert.Equal(2, Count(s[0], "image Canvas Portrait/FavouritesMenu/Content/Favourite(Clone)/Thumbnail"));
