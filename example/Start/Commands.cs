@@ -206,12 +206,15 @@ static class Commands
             // A button's or toggle's own text is its label, shown on its line.
             if (text != null && s == null && (t.parent == null || t.parent.GetComponent<Selectable>() == null))
                 Console.WriteLine("text " + Path(t) + ": " + OneLine(text.text));
-            // Images (a button's own only when tinted): a texture's size, a named sprite and where it is, a tint.
+            // Images (a button's own only when tinted): a texture's size and the aspect its parent's fitter keeps, a named
+            // sprite and where it is, a tint.
             Image image = go.GetComponent<Image>();
             RawImage raw = go.GetComponent<RawImage>();
             Graphic graphic = (Graphic)image ?? raw;
+            AspectRatioFitter fit = t.parent == null ? null : t.parent.GetComponent<AspectRatioFitter>();
             if (graphic != null && (s == null || graphic.color != Color.white))
                 Console.WriteLine("image " + Path(t) + (raw != null && raw.texture != null ? " " + raw.texture.width + "x" + raw.texture.height : "")
+                    + (raw != null && fit != null ? string.Format(Inv, " aspect={0:F2}", fit.aspectRatio) : "")
                     + (image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name) ? " \"" + image.sprite.name + "\" pos=" + V(t.position) : "")
                     + (graphic.color == Color.white ? "" : " color=" + graphic.color));
             if (s is InputField) Console.WriteLine("input " + Path(t) + ": " + OneLine(((InputField)s).text));
