@@ -25,7 +25,7 @@ static class PiyrScene
         QueryPermissions qp = Go("QueryPermissions", ctl).Add<QueryPermissions>("permission", Permissions.CAMERA);
         Go("ProductInfoDownloaderJSON", ctl).Add<ProductInfoDownloaderJSON>();
         SystemInfoHelper sih = Go("SystemInfoHelper", ctl).Add<SystemInfoHelper>();
-        Go("EnvironmentController", ctl).Add<EnvironmentController>();
+        Go("EnvironmentController", ctl).Add<EnvironmentController>("_environmentMap", new Texture2D(1, 1) { name = "environment map" });
         NativeShare share = Go("NativeShare", ctl).Add<NativeShare>();
         Go("DynamicDataSetLoader", ctl).Add<DynamicDataSetLoader>("dataSetName", "Catalogue");
         FiniteStateMachine fsm = Go("FSM", ctl).Add<FiniteStateMachine>();
