@@ -42,6 +42,16 @@ public class GuiHelperTests
     }
 
     [Fact]
+    public void FirstLaunchPagesMoveOnAQuickFlickAndSnapBackAfterASlowDrag()
+    {
+        string[] s = Harness.Play("wait 0.3; touch 0 700 1000; wait 0.5; touch 0 600 1000; wait 0.5; release 0; wait 0.7; screen;"
+            + " touch 0 800 1000; touch 0 500 1000; release 0; wait 0.7; screen").Split("end screen");
+        Assert.DoesNotContain(B + "Arrow Left", s[0]);
+        Assert.Contains(B + "Arrow Left", s[1]);
+        Assert.Contains(B + "Arrow Right", s[1]);
+    }
+
+    [Fact]
     public void ArabicTextsReadRightToLeftAndNoWithoutAGyroscopeIsDisabled()
     {
         string[] s = Harness.Play("wait 0.3; screen; " + ToLastPage + "click Hamburger; wait 0.3; screen;"

@@ -12,6 +12,8 @@ using Vuforia;
 static class Commands
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    // Fingers dragging a scroll view: where and when each was last, and whether it has moved.
+    static readonly Dictionary<int, (ScrollRect view, Vector2 at, float time, bool moved)> drags = new Dictionary<int, (ScrollRect, Vector2, float, bool)>();
 
     // Runs one command; returns the seconds the queue is held for.
     public static float Run(string line)
@@ -41,10 +43,27 @@ static class Commands
                 bool down = !Enumerable.Range(0, Input.touchCount).Any(i => Input.GetTouch(i).fingerId == finger);
                 Input.SetTouch(finger, at);
                 if (down)
+                {
                     foreach (PointerDown p in All(true).Where(g => Contains(g, at)).Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
                         p.onPointerDown.Invoke();
+                    ScrollRect view = All(true).Where(g => Contains(g, at)).Select(g => g.GetComponent<ScrollRect>()).LastOrDefault(s => s != null);
+                    if (view != null) { view.velocity = Vector2.zero; drags[finger] = (view, at, Time.time, false); }
+                }
+                else if (drags.TryGetValue(finger, out var d))
+                {
+                    // A finger that went down on a scroll view drags its content along and raises the view's drag wiring.
+                    RectTransform r = d.view.viewport != null ? d.view.viewport : (RectTransform)d.view.transform;
+                    d.view.horizontalNormalizedPosition = Mathf.Clamp01(d.view.horizontalNormalizedPosition - (at.x - d.at.x) / (d.view.content.rect.width - r.rect.width));
+                    d.view.velocity = (at - d.at) / Mathf.Max(Time.time - d.time, 0.001f);
+                    drags[finger] = (d.view, at, Time.time, true);
+                    d.view.GetComponent<Drag>()?.onDrag.Invoke();
+                }
                 break;
-            case "release": Input.EndTouch(int.Parse(a[0])); break;
+            case "release":
+                finger = int.Parse(a[0]);
+                Input.EndTouch(finger);
+                if (drags.Remove(finger, out var e) && e.moved) e.view.GetComponent<Drag>()?.onEndDrag.Invoke();
+                break;
             case "gyro": Input.gyro.attitude = new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
             case "focus":
                 bool focus = bool.Parse(a[0]);

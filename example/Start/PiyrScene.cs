@@ -96,6 +96,9 @@ static class PiyrScene
         Txt("Instructions_text", pages[0].transform);
         pager.Add<ScrollRect>("content", content, "vertical", false);
         ScrollRectSnap snap = pager.Add<ScrollRectSnap>("items", pages, "snapSpeed", 10f, "inertiaCutoffMagnitude", 500f);
+        Drag drag = pager.Add<Drag>();
+        On(drag.onDrag, snap, "OnDrag");
+        On(drag.onEndDrag, snap, "DragEnd");
         Btn("Arrow Left", topMenu.transform, null, snap, "SnapToPrevious", x: -460, y: 100);
         Btn("Arrow Right", topMenu.transform, null, snap, "SnapToNext", x: 460, y: 100);
         GameObject center = Ui("Center Buttons", topMenu.transform, 0, -600, 1000, 160);
