@@ -44,9 +44,10 @@ static class Commands
                 Input.SetTouch(finger, at);
                 if (down)
                 {
-                    foreach (PointerDown p in All(true).Where(g => Contains(g, at)).Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
+                    List<GameObject> under = All(true).Where(g => Contains(g, at)).ToList();
+                    foreach (PointerDown p in under.Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
                         p.onPointerDown.Invoke();
-                    ScrollRect view = All(true).Where(g => Contains(g, at)).Select(g => g.GetComponent<ScrollRect>()).LastOrDefault(s => s != null);
+                    ScrollRect view = under.Select(g => g.GetComponent<ScrollRect>()).LastOrDefault(s => s != null);
                     if (view != null) { view.velocity = Vector2.zero; drags[finger] = (view, at, Time.time, false); }
                 }
                 else if (drags.TryGetValue(finger, out var d))
@@ -127,21 +128,24 @@ static class Commands
     // A UI element is shown when its rect (screen pixels) overlaps the screen; movers slide panels off it.
     static bool OnScreen(GameObject go)
     {
-        RectTransform rt = go.transform as RectTransform;
-        if (rt == null) return true;
-        Rect r = rt.rect;
-        Vector3 p = rt.position, s = rt.lossyScale;
-        return p.x + r.xMax * s.x > 0 && p.x + r.xMin * s.x < UnityEngine.Screen.width
-            && p.y + r.yMax * s.y > 0 && p.y + r.yMin * s.y < UnityEngine.Screen.height;
+        var b = Bounds(go);
+        return b == null || (b.Value.x1 > 0 && b.Value.x0 < UnityEngine.Screen.width && b.Value.y1 > 0 && b.Value.y0 < UnityEngine.Screen.height);
     }
 
     static bool Contains(GameObject go, Vector2 at)
     {
+        var b = Bounds(go);
+        return b != null && at.x >= b.Value.x0 && at.x <= b.Value.x1 && at.y >= b.Value.y0 && at.y <= b.Value.y1;
+    }
+
+    // A UI element's rect in screen pixels; null for an object that is no UI element.
+    static (float x0, float x1, float y0, float y1)? Bounds(GameObject go)
+    {
         RectTransform rt = go.transform as RectTransform;
-        if (rt == null) return false;
+        if (rt == null) return null;
         Rect r = rt.rect;
         Vector3 p = rt.position, s = rt.lossyScale;
-        return at.x >= p.x + r.xMin * s.x && at.x <= p.x + r.xMax * s.x && at.y >= p.y + r.yMin * s.y && at.y <= p.y + r.yMax * s.y;
+        return (p.x + r.xMin * s.x, p.x + r.xMax * s.x, p.y + r.yMin * s.y, p.y + r.yMax * s.y);
     }
 
     static GameObject Find(string name)
