@@ -193,7 +193,7 @@ public class StartupTests
         // Back closed products, so categories stay open.
         Assert.Contains("CategoryMenu/Content/Living room", s[9]);
         Assert.DoesNotContain("ProductsMenu", s[9]);
-        Assert.Contains("GalleryMenu/gallery_empty", s[10]);
+        Assert.Contains("GalleryMenu/Back", s[10]);
         Assert.DoesNotContain("FavouritesMenu", s[10]);
     }
 

@@ -164,7 +164,6 @@ static class PiyrScene
         CategoryMenu categoryMenuScript = categoryMenu.gameObject.Add<CategoryMenu>("_menuItemParent", categoryMenu.Find("Content"), "_productMenu", productMenu);
         Txt("Categories_title", categoryMenu, null, 0, 500);
         FavoriteMenu favoriteMenu = favouritesMenu.gameObject.Add<FavoriteMenu>("_favoriteParent", favouritesMenu.Find("Content"), "_title", Txt("Title", favouritesMenu, "", 0, 500));
-        Txt("gallery_empty", galleryMenu, null, 0, 500);
         GameObject options = Ui("GalleryImageOptions", galleryMenu, 0, 0, 1080, 1200);
         Animator optionsAnim = Anim(options, "GalleryImageOptions", "Open Delete Close");
         ClosePreviewedRoom close = options.Add<ClosePreviewedRoom>();
