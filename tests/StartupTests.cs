@@ -31,7 +31,7 @@ public class StartupTests
     {
         string[] s = Screens(Harness.Play("wait 2; screen; click Allow; wait 0.5; screen; focus true; wait 0.5; screen; click Back", NoPermission, Rationale));
         Assert.Contains(Camera + " to show products in your room.", s[1]);
-        Assert.Contains("Allow\nactivity: startActivity Intent { act=android.settings.APPLICATION_DETAILS_SETTINGS dat=package:com.tordabex.ikeapot }", s[1]);
+        Assert.Contains("Allow\nactivity: startActivity Intent { act=android.settings.APPLICATION_DETAILS_SETTINGS dat=package:org.example.host }", s[1]);
         Assert.DoesNotContain(Alert, s[2]);
         Assert.Contains(Camera, s[3]);
         Assert.Contains("> click Back\nhost: quitPlugin", s[3]);

@@ -1,8 +1,8 @@
-// Stands in for the host Android app's Java class com.tordabex.ikeapot.StartUnityClass: answers from settings, prints what it is told.
+// Stands in for the host Android app's Java class StartUnityClass (found by its simple name): answers from settings, prints what it is told.
 using System;
 using UnityEngine.StandIn;
 
-namespace com.tordabex.ikeapot
+namespace org.example.host
 {
     public class StartUnityClass
     {

@@ -19,7 +19,7 @@ namespace android.app
         public int checkCallingOrSelfPermission(string permission) { return Settings.Flag("DEVICE_CAMERA_PERMISSION", true) ? 0 : -1; }
         public bool shouldShowRequestPermissionRationale(string permission) { return Settings.Flag("DEVICE_RATIONALE", false); }
         public void requestPermissions(string[] permissions, int requestCode) { Console.WriteLine("activity: requestPermissions " + string.Join(" ", permissions)); UnityEngine.Application.isFocused = false; }
-        public string getPackageName() { return "com.tordabex.ikeapot"; }
+        public string getPackageName() { return "org.example.host"; }
         public void startActivity(android.content.Intent intent) { Console.WriteLine("activity: startActivity " + intent); UnityEngine.Application.isFocused = false; }
     }
 }

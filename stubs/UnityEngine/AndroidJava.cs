@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.AndroidJavaClass/AndroidJavaObject: Java class names resolve to C# classes of the same full name ($ -> +).
+// Stands in for UnityEngine.AndroidJavaClass/AndroidJavaObject: Java class names resolve to C# classes of the same full name ($ -> +),
+// else to the Android stand-in of the same simple name (the host app's class).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +24,12 @@ namespace UnityEngine
             Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
             if (t == null)
             {
-                try { t = Assembly.Load("Android").GetType(name); } catch (System.IO.IOException) { }
+                try
+                {
+                    Assembly android = Assembly.Load("Android");
+                    t = android.GetType(name) ?? android.GetTypes().FirstOrDefault(x => x.Name == name.Substring(name.LastIndexOf('.') + 1));
+                }
+                catch (System.IO.IOException) { }
             }
             if (t == null) throw new Exception("java.lang.ClassNotFoundException: " + className);
             return t;
