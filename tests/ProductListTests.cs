@@ -36,6 +36,21 @@ public class ProductListTests
     }
 
     [Fact]
+    public void AHeldArrowScrollsTheListUntilReleasedOrAtItsEnd()
+    {
+        string[] s = Screens(Harness.Play("wait 6; click \"Arrow Right\"; click \"Arrow Right\"; click \"Arrow Right\"; wait 0.5; click \"Categories Button\"; "
+            + "click \"Category 0\"; wait 0.3; screen; touch 0 1040 560; wait 0.2; release 0; screen; wait 0.3; screen; touch 0 1040 560; wait 2; screen"));
+        const string left = "image Canvas Portrait/Bottom Menu/Products/Scroll Left", right = "image Canvas Portrait/Bottom Menu/Products/Scroll Right";
+        Assert.DoesNotContain(left, s[0]);
+        Assert.Contains(right + "\n", s[0]);
+        string shown = Regex.Match(s[1], left + ".*\n").Value;
+        Assert.NotEqual("", shown);
+        Assert.Contains(shown, s[2]);
+        Assert.Contains(left, s[3]);
+        Assert.DoesNotContain(right, s[3]);
+    }
+
+    [Fact]
     public void TheListIsTrimmedToTheAssetListOnceItArrivesAndAnUnlistedProductIsNotPlaced()
     {
         string o = Harness.Play("wait 0.3; send FSM SwitchState SelectItem; send ExternalAssetController SetProducts 0; wait 0.2; screen; wait 6; "

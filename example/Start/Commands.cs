@@ -14,6 +14,8 @@ static class Commands
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     // Fingers dragging a scroll view: where and when each was last, and whether it has moved.
     static readonly Dictionary<int, (ScrollRect view, Vector2 at, float time, bool moved)> drags = new Dictionary<int, (ScrollRect, Vector2, float, bool)>();
+    // The pointer-up wiring of what each finger went down on.
+    static readonly Dictionary<int, List<PointerUp>> ups = new Dictionary<int, List<PointerUp>>();
 
     // Runs one command; returns the seconds the queue is held for.
     public static float Run(string line)
@@ -47,6 +49,7 @@ static class Commands
                     List<GameObject> under = All(true).Where(g => Contains(g, at)).ToList();
                     foreach (PointerDown p in under.Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
                         p.onPointerDown.Invoke();
+                    ups[finger] = under.Select(g => g.GetComponent<PointerUp>()).Where(p => p != null).ToList();
                     ScrollRect view = under.Select(g => g.GetComponent<ScrollRect>()).LastOrDefault(s => s != null);
                     if (view != null) { view.velocity = Vector2.zero; drags[finger] = (view, at, Time.time, false); }
                 }
@@ -63,6 +66,7 @@ static class Commands
             case "release":
                 finger = int.Parse(a[0]);
                 Input.EndTouch(finger);
+                if (ups.Remove(finger, out var u)) foreach (PointerUp p in u) p.onPointerUp.Invoke();
                 if (drags.Remove(finger, out var e) && e.moved) e.view.GetComponent<Drag>()?.onEndDrag.Invoke();
                 break;
             case "gyro": Input.gyro.attitude = new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;

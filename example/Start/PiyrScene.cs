@@ -121,12 +121,19 @@ static class PiyrScene
         }
         GameObject products = Ui("Products", bottomMenu, 0, 0, 1080, 400, false);
         Txt("Products_title", products.transform, "", 0, 250);
-        RectTransform productContent = Ui("Content", products.transform, 0, 0, 1080, 400).GetComponent<RectTransform>();
-        ScrollRect productScroll = products.Add<ScrollRect>("content", productContent, "vertical", false);
-        ScrollbarBehaviour scrollbar = products.Add<ScrollbarBehaviour>("_scrollRect", productScroll, "_scrollMultiplier", 500f,
-            "_scrollArrowLeft", Img("Scroll Left", products.transform, -500), "_scrollFadeLeft", Img("Fade Left", products.transform, -500),
-            "_scrollArrowRight", Img("Scroll Right", products.transform, 500), "_scrollFadeRight", Img("Fade Right", products.transform, 500));
+        // The content is as wide as its items (a horizontal layout group with a content size fitter); each arrow lies over its fade.
+        RectTransform productContent = (RectTransform)Ui("Content", products.transform, 0, 0, 1080, 400).Add<ContentSizeFitter>().transform;
+        ScrollRect productScroll = products.Add<ScrollRect>("content", productContent, "vertical", false, "movementType", ScrollRect.MovementType.Clamped);
+        ScrollbarBehaviour scrollbar = products.Add<ScrollbarBehaviour>("_scrollRect", productScroll, "_scrollMultiplier", 1f,
+            "_scrollFadeLeft", Img("Fade Left", products.transform, -500), "_scrollArrowLeft", Img("Scroll Left", products.transform, -500),
+            "_scrollFadeRight", Img("Fade Right", products.transform, 500), "_scrollArrowRight", Img("Scroll Right", products.transform, 500));
         On(productScroll.onValueChanged, scrollbar, "OnScrolled");
+        foreach (string arrow in new[] { "Scroll Left", "Scroll Right" })
+        {
+            GameObject a = products.transform.Find(arrow).gameObject;
+            On(a.Add<PointerDown>().onPointerDown, scrollbar, arrow == "Scroll Left" ? "OnArrowLeftPress" : "OnArrowRightPress");
+            On(a.Add<PointerUp>().onPointerUp, scrollbar, "OnArrowLeave");
+        }
         GameObject productInfo = Ui("Product Info", bottomMenu, active: false);
         Button favourite = Btn("Favourite Button", productInfo.transform, null, x: 400);
         ButtonSwapBehaviour favouriteSwap = favourite.gameObject.Add<ButtonSwapBehaviour>("_activeSprite", Sprite("favourite"), "_inactiveSprite", Sprite("not favourite"));
@@ -266,6 +273,7 @@ static class PiyrScene
         Set(alertController, "_modelPrefab", Asset(alert));
 
         GameObject productMenuItem = Btn("ProductMenuItem", null, null).gameObject;
+        productMenuItem.GetComponent<RectTransform>().sizeDelta = new Vector2(600, 400);
         ProductBehaviour pb = productMenuItem.Add<ProductBehaviour>("_loader", Img("Loader", productMenuItem.transform, active: false).gameObject);
         Ui("Thumbnail", productMenuItem.transform).Add<RawImage>();
         On(productMenuItem.GetComponent<Button>().onClick, pb, "SetActiveProduct");

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI's ScrollRect and layout components; layout groups and fitters only hold their values, no layout is computed.
+// Stand-in for UnityEngine.UI's ScrollRect and layout components; layout groups and fitters only hold their values, no layout is computed,
+// but a ContentSizeFitter's width.
 using System;
 using UnityEngine.Events;
 
@@ -19,6 +20,21 @@ namespace UnityEngine.UI
         public Vector2 cellSize = new Vector2(100, 100);
     }
 
+    // Fits the width to a horizontal layout's preferred size: the children's widths side by side (where they lie is not laid out).
+    // It fits at Start too, so scripts starting after it see the width that Unity's layout pass gives before the frame.
+    public class ContentSizeFitter : MonoBehaviour
+    {
+        void Start() { LateUpdate(); }
+
+        void LateUpdate()
+        {
+            RectTransform rt = (RectTransform)transform;
+            float width = 0;
+            foreach (Transform child in transform) width += ((RectTransform)child).sizeDelta.x;
+            rt.sizeDelta = new Vector2(width, rt.sizeDelta.y);
+        }
+    }
+
     public class AspectRatioFitter : MonoBehaviour
     {
         public float aspectRatio = 1;
@@ -29,9 +45,12 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public enum MovementType { Unrestricted, Elastic, Clamped }
 
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true, inertia = true;
+        // Clamped keeps a set position within 0..1 (the content within the view); Elastic's spring back is not played.
+        public MovementType movementType = MovementType.Elastic;
         public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
@@ -63,6 +82,7 @@ namespace UnityEngine.UI
 
         void Set(bool x, float value)
         {
+            if (movementType == MovementType.Clamped) value = Mathf.Clamp01(value);
             float hidden = Hidden(x, out float contentMin, out float viewMin);
             float d = viewMin - value * hidden - contentMin;
             if (hidden <= 0 || d == 0) return;
