@@ -77,9 +77,8 @@ public class ProductListTests
     [Fact]
     public void OfflineTheModelButtonsAreDisabledAndThePopupShowsForTwoSeconds()
     {
-        string[] s = Screens(Harness.Play("wait 6; click \"Arrow Right\"; click \"Arrow Right\"; click \"Arrow Right\"; wait 0.5; "
-            + Choose("9", "90345678") + "; wait 0.8; screen; wait 3; screen; set DEVICE_NETWORK=true; " + Choose("9", "90345678") + "; wait 0.8; screen",
-            "DEVICE_NETWORK=false"));
+        string[] s = Screens(Harness.Play("wait 6; set DEVICE_NETWORK=false; click \"Arrow Right\"; click \"Arrow Right\"; click \"Arrow Right\"; wait 0.5; "
+            + Choose("9", "90345678") + "; wait 0.8; screen; wait 3; screen; set DEVICE_NETWORK=true; " + Choose("9", "90345678") + "; wait 0.8; screen"));
         foreach (string b in new[] { "Repose Button \"Reset\"", "Photo Button \"Photo\"", "Item Button \"Info\"" })
         {
             Assert.Contains("button Canvas Portrait/Bottom Bar/" + b + " disabled\n", s[0]);
@@ -87,9 +86,11 @@ public class ProductListTests
             Assert.Contains("button Canvas Portrait/Bottom Bar/" + b + "\n", s[2]);
         }
         Assert.Contains("text Canvas Portrait/Internet Popup/popup_No_Internet: No internet connection", s[0]);
-        Assert.Contains(Model, s[0]);
+        // Its download fails offline; back online it is placed.
+        Assert.DoesNotContain(Model, s[0]);
         Assert.DoesNotContain("popup_No_Internet", s[1]);
         Assert.DoesNotContain("popup_No_Internet", s[2]);
+        Assert.Contains(Model, s[2]);
     }
 
     [Fact]

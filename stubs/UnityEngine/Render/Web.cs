@@ -23,15 +23,18 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            task = Task.Run(() => Load(url));
+            bool online = Application.internetReachability != NetworkReachability.NotReachable;
+            task = Task.Run(() => Load(url, online));
         }
 
-        async Task Load(string u)
+        // Without a connection (DEVICE_NETWORK=false when the request is made) an http(s) request fails; files still load.
+        async Task Load(string u, bool online)
         {
             try
             {
                 if (u.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || u.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
+                    if (!online) throw new HttpRequestException("Unable to resolve host: no network connection");
                     using var r = await client.GetAsync(u);
                     _bytes = await r.Content.ReadAsByteArrayAsync();
                     if (!r.IsSuccessStatusCode) _error = (int)r.StatusCode + " " + r.ReasonPhrase;
