@@ -146,10 +146,13 @@ public class StartupTests
     {
         var d = Harness.NewDataPath();
         Harness.Play(d, Skipped);
-        string[] s = Screens(Harness.Play(d, "wait 5; click No; marker found; click Add Button; click Living room; click Side table, white; wait 1.5; screen; "
+        string[] s = Screens(Harness.Play(d, "wait 5; click No; marker found; click Add Button; click Living room; click Side table, white; wait 1.5; marker lost; screen; "
             + "click UseCatalogueYes; marker found; screen"));
         Assert.Contains("No\nhost: logStats piyr>start {\"piyr_type\" : \"without", s[0]);
+        // Without the marker the object tracker is stopped: the marker is neither found nor lost, and the product stays shown.
         Assert.Contains("> marker found\nmarker: 0 target(s) changed", s[0]);
+        Assert.Contains("> marker lost\nmarker: 0 target(s) changed", s[0]);
+        Assert.DoesNotContain(" hidden", s[1]);
         Assert.Contains("pos=(0.00, 150.00, 0.00) rot=(89.98", s[1]);
         Assert.Contains("Container(Clone)/model", s[1]);
         Assert.Contains("Yes\nhost: logStats piyr>start {\"piyr_type\" : \"with_", s[1]);

@@ -44,13 +44,12 @@ namespace Vuforia
             foreach (ITrackableEventHandler h in handlers.ToArray()) h.OnTrackableStateChanged(previous, status);
         }
 
-        // Stub-only: what the camera sees. Found/extended reach only enabled, active behaviours and only while the
-        // object tracker runs with an active data set; lost reaches every live behaviour. Returns how many changed.
+        // Stub-only: what the camera sees, reported only while the object tracker runs. Found/extended reach only
+        // enabled, active behaviours and only with an active data set; lost reaches every live behaviour. Returns how many changed.
         public static int SetStatusOfAll(Status status)
         {
             ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
-            bool seeing = tracker != null && tracker.IsActive && tracker.ActiveDataSets.Count > 0;
-            if (status != Status.NOT_FOUND && !seeing) return 0;
+            if (tracker == null || !tracker.IsActive || (status != Status.NOT_FOUND && tracker.ActiveDataSets.Count == 0)) return 0;
             int changed = 0;
             foreach (TrackableBehaviour tb in All)
             {
