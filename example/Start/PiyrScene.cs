@@ -64,9 +64,6 @@ static class PiyrScene
         Canvas bg = photoBackground.Add<Canvas>();
         Img("Photo", photoBackground.transform);
 
-        // The first launch's grey backdrop, under the top bar.
-        Mover grey = Img("GreyTransparant", c).gameObject.Add<Mover>("seconds", 0.5f);
-        grey.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Transform top = Ui("Top Bar", c, 0, 880, 1080, 160).transform;
         Toggle hamburger = Tgl("Hamburger", top, null, true, pc, "HamburgerToggle", x: -460, active: false);
         Btn("Home", top, null, pc, "Home", x: 460);
@@ -83,6 +80,8 @@ static class PiyrScene
         debugTexts.gameObject.Add<ObjectDebugBehaviour>("_debugText", Txt("Object Debug", debugTexts), "_markerTracking", models, "_markerlessTracking", models);
 
         // First launch: the instruction pages and the question whether the printed catalogue is at hand.
+        Mover grey = Img("GreyTransparant", c).gameObject.Add<Mover>("seconds", 0.5f);
+        grey.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Mover topMenu = Ui("Top Menu", c, 0, 0, 1080, 1600).Add<Mover>("seconds", 0.5f);
         Txt("UseCatalogue_title", topMenu.transform, null, 0, 700);
         // The pages' content starts a little before its first page: ScrollRectSnap's Awake snaps to the nearest page before it has any.
@@ -240,8 +239,6 @@ static class PiyrScene
         GameObject selectHand = Img("Select Hand", c, active: false).gameObject;
         GameObject moveHand = Img("Move Hand", c, active: false).gameObject;
         GameObject rotateHand = Img("Rotate Hand", c, active: false).gameObject;
-        // The hints let the finger through to what they point at.
-        foreach (GameObject hint in new[] { addRipple, swapRipple, selectHand, moveHand, rotateHand }) hint.GetComponent<Image>().raycastTarget = false;
         GameObject internet = Img("Internet Popup", c, 0, 600, false).gameObject;
         Txt("popup_No_Internet", internet.transform);
         PopupBehaviour internetPopup = internet.Add<PopupBehaviour>();

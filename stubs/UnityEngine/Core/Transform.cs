@@ -60,7 +60,6 @@ namespace UnityEngine
 
         public Transform parent { get => p; set => SetParent(value); }
         public Transform root => p is null ? this : p.root;
-        public bool IsChildOf(Transform parent) => this == parent || (p is not null && p.IsChildOf(parent));
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
