@@ -124,9 +124,11 @@ public class StartupTests
         Assert.Contains(Welcome, s[2]);
         Assert.Contains("Portrait/Skip \"Skip\"", s[2]);
 
+        // A later launch shows the bars at once.
         string next = Harness.Play(d, "wait 5; screen");
         Assert.Contains(Alert + Question, next);
         Assert.DoesNotContain("piyr_tutorial", next);
+        Assert.Contains("Bottom Bar/Photo Button \"Photo\"\n", next);
     }
 
     [Fact]
@@ -203,8 +205,7 @@ public class StartupTests
         var d = Harness.NewDataPath();
         string[] s = Screens(Harness.Play(d, Skipped + "; click No; click Arrow Right; click Hamburger; screen; type \"Height cm\" 250; screen; "
             + "click Imperial; screen; type \"Height m\" 5; type \"Height cm\" 14; screen; type \"Height m\" 12; screen; type \"Height m\" \"\"; screen"));
-        // A later launch has no hamburger toggle; the menu opens by its state.
-        s = s.Append(Screens(Harness.Play(d, "wait 1; send FSM SwitchState Instructions; screen"))[1]).ToArray();
+        s = s.Append(Screens(Harness.Play(d, "wait 1; click Hamburger; screen"))[1]).ToArray();
         string[] heights = { "1 19 m", "3 50 m", "11 6 ft", "6 2 ft", "9 2 ft", "0 2 ft", "0 2 ft" };
         for (int i = 0; i < heights.Length; i++)
         {

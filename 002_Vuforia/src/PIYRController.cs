@@ -355,6 +355,11 @@ public class PIYRController : MonoBehaviour
         // translated.
         LanguageController.instance.LoadXml(_language);
         GUIController.instance.InitializeGUI();
+        // A later launch skips the first-time flow, so its buttons are shown at once.
+        if (!_firstTime)
+        {
+            EndFirstTime();
+        }
     }
 
     /// <summary>
