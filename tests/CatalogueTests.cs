@@ -102,6 +102,17 @@ public class CatalogueTests
     }
 
     [Fact]
+    public void AFingerOnAPlacedProductMakesItTheOneMoved()
+    {
+        string output = Harness.Play(Gyro + Sofa + "touch 0 540 300; wait 0.2; release 0; wait 0.2; "
+            + Sofa.Replace("Sofas", "Tables").Replace("Three-seat sofa, grey", "Coffee table, oak")
+            + "touch 0 540 300; wait 0.2; touch 0 540 200; wait 0.2; release 0; wait 0.2; screen");
+        // The sofa, dragged on from where the finger went down on it; the table stays where it was placed.
+        Assert.Contains(Box + "pos=(0.00, 0.00, 328.18) rot=(0.00, 180.00, 0.00) scale=(2.00, 2.00, 2.00)", Screen(output, 1));
+        Assert.Contains(Box + "pos=(0.00, 0.00, 0.00) rot=(0.00, 180.00, 0.00) scale=(2.00, 2.00, 2.00)", Screen(output, 1));
+    }
+
+    [Fact]
     public void CopySwapAndDeleteActOnTheActiveProduct()
     {
         string output = Harness.Play(Gyro + Sofa + "touch 0 540 300; wait 0.2; release 0; click Copy Button; wait 1.5; screen; "

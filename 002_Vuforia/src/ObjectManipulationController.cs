@@ -84,11 +84,21 @@ public class ObjectManipulationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Lets the detector accept its next ray.
+    /// Lets the detector accept its next ray. A first finger on a placed product (its ray hits one
+    /// of the product's colliders) makes that product the active one; on the floor the active one stays.
     /// </summary>
     public void RayBanner()
     {
         _detector.ValidRay = true;
+        RaycastHit hit;
+        if (Input.touchCount == 1 && Physics.Raycast(Camera.main.ScreenPointToRay((Vector3)Input.GetTouch(0).position), out hit))
+        {
+            ProductObjectContainer poc = hit.collider.GetComponentInParent<ProductObjectContainer>();
+            if (poc != null)
+            {
+                PIYRController.instance.ActiveProductObjectContainer = poc;
+            }
+        }
     }
 
     private void LateUpdate()

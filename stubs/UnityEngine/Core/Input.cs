@@ -43,10 +43,15 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && touches.Length > 0 && !First(0, TouchPhase.Ended);
         static bool First(int button, TouchPhase phase) => button == 0 && touches.Length > 0 && touches[0].phase == phase;
 
-        // Stub-only: Began the next frame, then Moved when the position changed, else Stationary.
+        // Stub-only: Began the next frame, then Moved when the position changed, else Stationary. A new finger is among
+        // the touches at once, as the pointer-down it raises sees it in Unity.
         public static void SetTouch(int fingerId, Vector2 position)
         {
-            if (!fingers.TryGetValue(fingerId, out Finger f)) fingers[fingerId] = f = new Finger { last = position };
+            if (!fingers.TryGetValue(fingerId, out Finger f))
+            {
+                fingers[fingerId] = f = new Finger { last = position };
+                touches = new List<Touch>(touches) { new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began } }.ToArray();
+            }
             f.position = position;
         }
 
