@@ -28,6 +28,7 @@ public class CatalogueTests
         string tutorial = Screen(output, 1), sofas = Screen(output, 2), desks = Screen(output, 3), lighting = Screen(output, 4);
         Assert.Contains("button Canvas Portrait/ProductsMenu/Content/TutorialProductItem(Clone) \"81234567\"\n", tutorial);
         Assert.Contains("button Canvas Portrait/ProductsMenu/Content/Easy chair, green \"\" disabled", tutorial);
+        // Category names only the service's translations hold.
         Assert.Contains("button Canvas Portrait/CategoryMenu/Content/Sofas \"Sofas\"\n", sofas);
         Assert.Contains("button Canvas Portrait/CategoryMenu/Content/Lighting \"Lighting\"\n", sofas);
         Assert.Contains("text Canvas Portrait/ProductsMenu/Title: Sofas (2)", sofas);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -38,9 +39,19 @@ public class ProductListTests
     [Fact]
     public void TheListIsTrimmedToTheAssetListOnceItArrivesAndAnUnlistedProductIsNotPlaced()
     {
+        // The category's title comes with the downloaded translations, after the asset list; so that the list shows before,
+        // the shipped assets with the title in the language file.
+        string assets = Harness.NewDataPath().FullName, shipped = Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets");
+        foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(assets + f.Substring(shipped.Length)));
+            File.Copy(f, assets + f.Substring(shipped.Length));
+        }
+        string gb = Path.Combine(assets, "Languages", "en_GB.xml");
+        File.WriteAllText(gb, File.ReadAllText(gb).Replace("</Language>", "<Text key=\"Products_title_0\">Sofas</Text></Language>"));
         string o = Harness.Play("wait 0.3; send FSM SwitchState SelectItem; send ExternalAssetController SetProducts 0; wait 0.2; screen; wait 6; "
             + "send 10234567 SetActiveProduct; wait 1; send FSM SwitchState SelectItem; send 15678901 SetActiveProduct; wait 1; screen; "
-            + "send ExternalAssetController SetProducts 0; wait 0.2; screen");
+            + "send ExternalAssetController SetProducts 0; wait 0.2; screen", "PLAYER_STREAMING_ASSETS=" + assets);
         string[] s = Screens(o);
         Assert.Contains(Item + "15678901 \"\"", s[0]);
         Assert.Contains("\"model_chosen\",  \"product\" : \"15678901\"", o);

@@ -110,6 +110,17 @@ public class LanguageController : MonoBehaviour
         MyDebug.Log("Language " + locale + ": " + _textComponents.Count + " texts");
     }
 
+    // The translations downloaded from the catalogue service (WebAPI.LanguageInformation); they
+    // answer as the language file's do.
+    public void AddTranslations(LanguagesApi translations)
+    {
+        foreach (LanguageApi t in translations.data)
+        {
+            _translations[t.key] = t.value;
+            _unusedTextComponents[t.key] = t.value;
+        }
+    }
+
     public string GetTranslation(string key)
     {
         string translation;

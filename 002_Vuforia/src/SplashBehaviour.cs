@@ -79,7 +79,8 @@ public class SplashBehaviour : MonoBehaviour
         else
         {
             // Products are registered before loading is marked finished, so the next screen finds
-            // them.
+            // them; their category names are among the downloaded translations.
+            LanguageController.instance.AddTranslations(WebAPI.Instance.LanguageInformation);
             ExternalAssetController.instance.AddProducts();
             _loadingFinished = true;
         }
