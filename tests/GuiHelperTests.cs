@@ -61,6 +61,9 @@ public class GuiHelperTests
         string faq = "FAQ_text: ؟اجتنم عضأ فيك\\n.اجتنم مث ةئف رتخا\\n";
         Assert.Contains(faq, s[1]);
         Assert.Contains(faq, s[2]);
+        // Texts that share a name, each reversed.
+        Assert.Contains("Bottom Bar/Item Button \"تامولعم\"\n", s[1]);
+        Assert.Contains("Tool Bar/Info Button \"تامولعم\"\n", s[1]);
     }
 
     [Fact]

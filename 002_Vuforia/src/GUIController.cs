@@ -75,9 +75,8 @@ public class GUIController : MonoBehaviour
         // Hardcoded check to see if the language is right-to-left or not
         if (PIYRController.instance.Language.Contains("ar_") || PIYRController.instance.Language.Contains("he_"))
         {
-            SortedDictionary<string, Text> texts = LanguageController.instance.TextComponents;
-            // loop through the texts Dictionary
-            foreach (Text text in texts.Values)
+            // loop through the translated texts
+            foreach (Text text in LanguageController.instance.TextComponents)
             {
                 // check to see if the text gameobject scene corresponds to the current active scene
                 if (text.gameObject.scene == SceneManager.GetActiveScene())

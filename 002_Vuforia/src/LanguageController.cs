@@ -23,8 +23,9 @@ public class LanguageController : MonoBehaviour
 
     private Dictionary<string, string> _translations = new Dictionary<string, string>();
 
-    private SortedDictionary<string, Text> _textComponents = new SortedDictionary<string, Text>();
-    public SortedDictionary<string, Text> TextComponents
+    // Every translated Text of the scene; several may share a key.
+    private List<Text> _textComponents = new List<Text>();
+    public List<Text> TextComponents
     {
         get { return _textComponents; }
     }
@@ -102,7 +103,7 @@ public class LanguageController : MonoBehaviour
                 if (_translations.TryGetValue(text.name, out translation))
                 {
                     text.text = translation;
-                    _textComponents[text.name] = text;
+                    _textComponents.Add(text);
                     _unusedTextComponents.Remove(text.name);
                 }
             }
