@@ -28,6 +28,7 @@ public class CatalogueTests
         string tutorial = Screen(output, 1), sofas = Screen(output, 2), desks = Screen(output, 3), lighting = Screen(output, 4);
         Assert.Contains("button Canvas Portrait/ProductsMenu/Content/TutorialProductItem(Clone) \"81234567\"\n", tutorial);
         Assert.Contains("button Canvas Portrait/ProductsMenu/Content/Easy chair, green \"\" disabled", tutorial);
+        // Category names only the service's translations hold.
         Assert.Contains("button Canvas Portrait/CategoryMenu/Content/Sofas \"Sofas\"\n", sofas);
         Assert.Contains("button Canvas Portrait/CategoryMenu/Content/Lighting \"Lighting\"\n", sofas);
         Assert.Contains("text Canvas Portrait/ProductsMenu/Title: Sofas (2)", sofas);
@@ -99,6 +100,17 @@ public class CatalogueTests
         // Scale held at the serialized maximum (2).
         Assert.Matches("ProductObjectContainer\\(Clone\\) pos=\\S+ \\S+ \\S+ rot=\\(0.00, 180.00, 0.00\\) scale=\\(2.00, 2.00, 2.00\\)", Screen(output, 4));
         Assert.Contains(Box + "pos=(0.00, 0.00, 0.00) rot=(0.00, 180.00, 0.00) scale=(2.00, 2.00, 2.00)", Screen(output, 5));
+    }
+
+    [Fact]
+    public void AFingerOnAPlacedProductMakesItTheOneMoved()
+    {
+        string output = Harness.Play(Gyro + Sofa + "touch 0 540 300; wait 0.2; release 0; wait 0.2; "
+            + Sofa.Replace("Sofas", "Tables").Replace("Three-seat sofa, grey", "Coffee table, oak")
+            + "touch 0 540 300; wait 0.2; touch 0 540 200; wait 0.2; release 0; wait 0.2; screen");
+        // The sofa, dragged on from where the finger went down on it; the table stays where it was placed.
+        Assert.Contains(Box + "pos=(0.00, 0.00, 328.18) rot=(0.00, 180.00, 0.00) scale=(2.00, 2.00, 2.00)", Screen(output, 1));
+        Assert.Contains(Box + "pos=(0.00, 0.00, 0.00) rot=(0.00, 180.00, 0.00) scale=(2.00, 2.00, 2.00)", Screen(output, 1));
     }
 
     [Fact]

@@ -23,8 +23,9 @@ public class LanguageController : MonoBehaviour
 
     private Dictionary<string, string> _translations = new Dictionary<string, string>();
 
-    private SortedDictionary<string, Text> _textComponents = new SortedDictionary<string, Text>();
-    public SortedDictionary<string, Text> TextComponents
+    // Every translated Text of the scene; several may share a key.
+    private List<Text> _textComponents = new List<Text>();
+    public List<Text> TextComponents
     {
         get { return _textComponents; }
     }
@@ -102,12 +103,23 @@ public class LanguageController : MonoBehaviour
                 if (_translations.TryGetValue(text.name, out translation))
                 {
                     text.text = translation;
-                    _textComponents[text.name] = text;
+                    _textComponents.Add(text);
                     _unusedTextComponents.Remove(text.name);
                 }
             }
         }
         MyDebug.Log("Language " + locale + ": " + _textComponents.Count + " texts");
+    }
+
+    // The translations downloaded from the catalogue service (WebAPI.LanguageInformation); they
+    // answer as the language file's do.
+    public void AddTranslations(LanguagesApi translations)
+    {
+        foreach (LanguageApi t in translations.data)
+        {
+            _translations[t.key] = t.value;
+            _unusedTextComponents[t.key] = t.value;
+        }
     }
 
     public string GetTranslation(string key)
