@@ -8,7 +8,9 @@ using Xunit;
 // The GUI helpers: through the PIYR scene where it holds them, else in-process on the few objects each needs.
 public class GuiHelperTests
 {
-    const string Top = "Canvas Portrait/Top Menu/", B = "button " + Top, ToLastPage = "click \"Arrow Right\"; wait 0.3; click \"Arrow Right\"; wait 0.3; ";
+    const string Top = "Canvas Portrait/Top Menu/", B = "button " + Top, ToLastPage = "click \"Arrow Right\"; wait 0.3; click \"Arrow Right\"; wait 0.3; ",
+        // The pages lie behind the splash, the tour, the tutorial and the printed-catalogue question until they are done.
+        Answered = "wait 5; click \"Icon 3\"; click Play; wait 0.5; click Skip; click OK; click Yes; wait 0.3; ";
 
     [Fact]
     public void BuildLabelShowsTheLocalVersionOnlyInDebugBuilds()
@@ -22,7 +24,7 @@ public class GuiHelperTests
     [Fact]
     public void FirstLaunchPagesSnapByTheArrowsAndTheMenusSlideAway()
     {
-        string[] s = Harness.Play("wait 0.3; screen; " + ToLastPage + "screen; click \"Arrow Left\"; wait 0.7; screen;"
+        string[] s = Harness.Play("wait 0.3; screen; " + Answered + ToLastPage + "screen; click \"Arrow Left\"; wait 0.7; screen;"
             + " click UseCatalogueYes; wait 0.7; screen; click UseCatalogueButton; click No; send \"Top Menu\" MoveOverSeconds; wait 0.7; screen;"
             + " click Hamburger; wait 0.3; screen", "DEVICE_API_LEVEL=18").Split("end screen");
         // InitializeGUI: top menu shown, bottom bar hidden, "No" disabled below API 19.
@@ -44,7 +46,7 @@ public class GuiHelperTests
     [Fact]
     public void FirstLaunchPagesMoveOnAQuickFlickAndSnapBackAfterASlowDrag()
     {
-        string[] s = Harness.Play("wait 0.3; touch 0 700 1000; wait 0.5; touch 0 600 1000; wait 0.5; release 0; wait 0.7; screen;"
+        string[] s = Harness.Play(Answered + "touch 0 700 1000; wait 0.5; touch 0 600 1000; wait 0.5; release 0; wait 0.7; screen;"
             + " touch 0 800 1000; touch 0 500 1000; release 0; wait 0.7; screen").Split("end screen");
         Assert.DoesNotContain(B + "Arrow Left", s[0]);
         Assert.Contains(B + "Arrow Left", s[1]);
@@ -54,7 +56,7 @@ public class GuiHelperTests
     [Fact]
     public void ArabicTextsReadRightToLeftAndNoWithoutAGyroscopeIsDisabled()
     {
-        string[] s = Harness.Play("wait 0.3; screen; " + ToLastPage + "click Hamburger; wait 0.3; screen;"
+        string[] s = Harness.Play("wait 0.3; screen; " + Answered + ToLastPage + "click Hamburger; wait 0.3; screen;"
             + " send GUIController RecalculateRightToLeftTexts; screen", "HOST_LOCALE=ar_AE", "DEVICE_GYRO=false").Split("end screen");
         Assert.Contains("text " + Top + "UseCatalogue_title: ؟كدي لوانتم يف عوبطملا جولاتكلا له", s[0]);
         Assert.Contains(B + "Center Buttons/UseCatalogueNo \"هنودب جتنملا عض ،ال\" disabled", s[0]);

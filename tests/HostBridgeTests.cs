@@ -13,7 +13,7 @@ public class HostBridgeTests
     {
         var d = Harness.NewDataPath();
         string piyr = Harness.Play(d, "wait 5; click \"Icon 3\"; click Play; click Skip; click \"Arrow Right\"; wait 0.3; click \"Arrow Right\"; wait 0.3;"
-            + " click UseCatalogueNo; click \"Categories Button\"; click \"Category 0\"; click 10234567; click \"Item Button\"; click Home");
+            + " click UseCatalogueNo; click \"Categories Button\"; click \"Category 0\"; click 10234567; click \"Item Button\"; wait 0.5; click Home");
         Assert.Contains("\"LaunchedFromNative\":\"strue\"", File.ReadAllText(Path.Combine(d.FullName, "PlayerPrefs.json")));
         Assert.Contains("host: logStats link piyr {\"navigation_event\": \"tap\"", piyr);
         Assert.Contains("host: logStats piyr>start {\"piyr_type\" : \"without_catalogue\", \"piyr_event\"", piyr);

@@ -18,11 +18,13 @@ public class StartTests
     {
         int port = Harness.FreePort();
         Process p = Harness.Launch(Harness.NewDataPath(), "HOST_SERVICE_DOMAIN=http://127.0.0.1:" + port);
-        p.StandardInput.WriteLine("wait 5\nscreen");
+        p.StandardInput.WriteLine("wait 5\nclick Add Button\nscreen");
         string before = "", line;
         while ((line = p.StandardOutput.ReadLine()) != null && line != "end screen") before += line + "\n";
         Assert.Contains("Message: There is no internet connection. Check it and try again.", before);
         Assert.Contains("\"Try again\"", before);
+        // The alert's background covers what is behind it.
+        Assert.Contains("> click Add Button\nno such button", before);
         Assert.DoesNotContain("newfeatures_title", before);
 
         Harness.StartService(port);

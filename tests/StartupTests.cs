@@ -88,9 +88,9 @@ public class StartupTests
     public void TutorialStepsInOrderThenLive()
     {
         string output = Harness.Play(Played + "; click OK; click Add Button; click Living room; screen; click 81234567; wait 1.5; screen; "
-            + "touch 0 540 960; send Models RayBanner; touch 0 540 1020; screen; touch 0 540 1071; release 0; "
+            + "touch 0 540 960; touch 0 540 1020; screen; touch 0 540 1071; release 0; "
             + "touch 0 540 960; touch 1 640 960; touch 1 640 910; screen; touch 1 540 860; release 0; release 1; "
-            + "click Add Button; click Living room; click 82345678; wait 1.5; touch 0 429 960; send Models RayBanner; touch 0 429 1071; release 0; "
+            + "click Add Button; click Living room; click 82345678; wait 1.5; touch 0 429 960; touch 0 429 1071; release 0; "
             + "touch 0 429 960; touch 1 529 960; touch 1 429 1060; release 0; release 1; screen; click Swap_button; click 83456789; wait 1; screen; wait 2; screen; click Start; screen");
         Assert.Equal("1 2 3 4 5 6 7 8 9 10", Stats(output));
         string[] s = Screens(output);
@@ -104,6 +104,8 @@ public class StartupTests
         Assert.Contains("rot=(0.00, 26.57,", s[4]);
         Assert.Contains("pos=(0.00, -150.00, 20.00) rot=(0.00, 90.00, 0.00)", s[5]);
         Assert.Contains("pos=(-20.00, -150.00, 20.00) rot=(0.00, 270.00, 0.00)", s[5]);
+        // The fingers on the tutorial's photo left the first launch's pages behind it where they were.
+        Assert.DoesNotContain("Bottom Bar/", s[5]);
         Assert.DoesNotContain(Alert, s[6]);
         Assert.Equal(2, Regex.Matches(s[7], "Container\\(Clone\\) pos=").Count);
         Assert.Contains(Alert + "<b>Well done</b>", s[7]);
@@ -208,7 +210,7 @@ public class StartupTests
         var d = Harness.NewDataPath();
         string[] s = Screens(Harness.Play(d, Skipped + "; click No; click Arrow Right; click Hamburger; screen; type \"Height cm\" 250; screen; "
             + "click Imperial; screen; type \"Height m\" 5; type \"Height cm\" 14; screen; type \"Height m\" 12; screen; type \"Height m\" \"\"; screen"));
-        s = s.Append(Screens(Harness.Play(d, "wait 1; click Hamburger; screen"))[1]).ToArray();
+        s = s.Append(Screens(Harness.Play(d, "wait 5; click Hamburger; screen"))[1]).ToArray();
         string[] heights = { "1 19 m", "3 50 m", "11 6 ft", "6 2 ft", "9 2 ft", "0 2 ft", "0 2 ft" };
         for (int i = 0; i < heights.Length; i++)
         {

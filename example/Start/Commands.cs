@@ -15,7 +15,7 @@ static class Commands
     // Fingers dragging a scroll view: where and when each was last, and whether it has moved.
     static readonly Dictionary<int, (ScrollRect view, Vector2 at, float time, bool moved)> drags = new Dictionary<int, (ScrollRect, Vector2, float, bool)>();
     // The pointer-up wiring of what each finger went down on.
-    static readonly Dictionary<int, List<PointerUp>> ups = new Dictionary<int, List<PointerUp>>();
+    static readonly Dictionary<int, PointerUp> ups = new Dictionary<int, PointerUp>();
 
     // Runs one command; returns the seconds the queue is held for.
     public static float Run(string line)
@@ -39,18 +39,18 @@ static class Commands
                 break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true)); break;
             case "touch":
-                // A finger going down raises the pointer-down wiring of the shown objects under it, as Unity's EventSystem does.
+                // A finger going down presses the topmost target under it, and the nearest pointer-down wiring and scroll view
+                // from it up its parents, as Unity's EventSystem does.
                 int finger = int.Parse(a[0]);
                 Vector2 at = new Vector2(F(a[1]), F(a[2]));
                 bool down = !Enumerable.Range(0, Input.touchCount).Any(i => Input.GetTouch(i).fingerId == finger);
                 Input.SetTouch(finger, at);
-                if (down)
+                GameObject top = down ? Top(at) : null;
+                if (top != null)
                 {
-                    List<GameObject> under = All(true).Where(g => Contains(g, at)).ToList();
-                    foreach (PointerDown p in under.Select(g => g.GetComponent<PointerDown>()).Where(p => p != null).ToList())
-                        p.onPointerDown.Invoke();
-                    ups[finger] = under.Select(g => g.GetComponent<PointerUp>()).Where(p => p != null).ToList();
-                    ScrollRect view = under.Select(g => g.GetComponent<ScrollRect>()).LastOrDefault(s => s != null);
+                    top.GetComponentInParent<PointerDown>()?.onPointerDown.Invoke();
+                    ups[finger] = top.GetComponentInParent<PointerUp>();
+                    ScrollRect view = top.GetComponentInParent<ScrollRect>();
                     if (view != null) { view.velocity = Vector2.zero; drags[finger] = (view, at, Time.time, false); }
                 }
                 else if (drags.TryGetValue(finger, out var d))
@@ -66,7 +66,7 @@ static class Commands
             case "release":
                 finger = int.Parse(a[0]);
                 Input.EndTouch(finger);
-                if (ups.Remove(finger, out var u)) foreach (PointerUp p in u) p.onPointerUp.Invoke();
+                if (ups.Remove(finger, out var u)) u?.onPointerUp.Invoke();
                 if (drags.Remove(finger, out var e) && e.moved) e.view.GetComponent<Drag>()?.onEndDrag.Invoke();
                 break;
             case "gyro": Input.gyro.attitude = new Quaternion(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
@@ -152,6 +152,14 @@ static class Commands
         return (p.x + r.xMin * s.x, p.x + r.xMax * s.x, p.y + r.yMin * s.y, p.y + r.yMax * s.y);
     }
 
+    // The topmost raycast target under a screen point: the last shown one in drawing order (later siblings draw on top). Images that
+    // are raycast targets and elements with a handler (in a scene they carry a graphic) stop the ray; plain texts let it through.
+    static GameObject Top(Vector2 at)
+    {
+        return All(true).LastOrDefault(g => Contains(g, at) && (g.GetComponent<Graphic>() is Graphic r && r.raycastTarget && !(r is Text)
+            || g.GetComponent<Selectable>() != null || g.GetComponent<PointerDown>() != null || g.GetComponent<ScrollRect>() != null));
+    }
+
     static GameObject Find(string name)
     {
         GameObject go = GameObject.Find(name) ?? All().FirstOrDefault(g => g.name == name);
@@ -178,19 +186,25 @@ static class Commands
         return t == null ? "" : t.text;
     }
 
+    // Clicks a shown, interactable button or toggle that nothing shown covers at its centre; other buttons do not count, as the
+    // stand-in lays out no layout groups and side-by-side buttons overlap.
     static void Click(string label)
     {
+        GameObject cover = null;
         foreach (GameObject go in All(true).Where(OnScreen))
         {
             Selectable s = go.GetComponent<Button>() ?? (Selectable)go.GetComponent<Toggle>();
             if (s == null || !s.IsInteractable()) continue;
             if (go.name != label && !go.GetComponentsInChildren<Text>().Any(t => t.text == label)) continue;
+            var r = Bounds(go);
+            GameObject top = r == null ? go : Top(new Vector2((r.Value.x0 + r.Value.x1) / 2, (r.Value.y0 + r.Value.y1) / 2));
+            if (top.GetComponentInParent<Selectable>() == null) { cover = top; continue; }
             Button b = s as Button;
             if (b != null) b.onClick.Invoke();
             else ((Toggle)s).isOn = !((Toggle)s).isOn;
             return;
         }
-        Console.WriteLine("no such button");
+        Console.WriteLine(cover == null ? "no such button" : "no such button: covered by " + Path(cover.transform));
     }
 
     static string V(Vector3 v) { return string.Format(Inv, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z); }

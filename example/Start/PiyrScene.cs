@@ -60,10 +60,10 @@ static class PiyrScene
         Transform c = canvas.transform;
         // A full-screen banner behind the GUI: a finger going down on it lets the placed product be dragged.
         On(Ui("Banner", c, 0, 0, Screen.width, Screen.height).Add<PointerDown>().onPointerDown, omc, "RayBanner");
-        GameObject photoBackground = Ui("PhotoBackground", c, active: false);
-        Canvas bg = photoBackground.Add<Canvas>();
-        Img("Photo", photoBackground.transform);
 
+        // The first launch's grey backdrop, under the top bar.
+        Mover grey = Img("GreyTransparant", c).gameObject.Add<Mover>("seconds", 0.5f);
+        grey.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Transform top = Ui("Top Bar", c, 0, 880, 1080, 160).transform;
         Toggle hamburger = Tgl("Hamburger", top, null, true, pc, "HamburgerToggle", x: -460, active: false);
         Btn("Home", top, null, pc, "Home", x: 460);
@@ -80,8 +80,6 @@ static class PiyrScene
         debugTexts.gameObject.Add<ObjectDebugBehaviour>("_debugText", Txt("Object Debug", debugTexts), "_markerTracking", models, "_markerlessTracking", models);
 
         // First launch: the instruction pages and the question whether the printed catalogue is at hand.
-        Mover grey = Img("GreyTransparant", c).gameObject.Add<Mover>("seconds", 0.5f);
-        grey.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Mover topMenu = Ui("Top Menu", c, 0, 0, 1080, 1600).Add<Mover>("seconds", 0.5f);
         Txt("UseCatalogue_title", topMenu.transform, null, 0, 700);
         // The pages' content starts a little before its first page: ScrollRectSnap's Awake snaps to the nearest page before it has any.
@@ -110,6 +108,13 @@ static class PiyrScene
             On(b.onClick, topMenu, "MoveOverSeconds");
             On(b.onClick, grey, "MoveOverSeconds");
         }
+
+        // The tutorial's photo of a room, over the first launch's pages: a finger on it lets the placed product be dragged, as on the banner.
+        GameObject photoBackground = Ui("PhotoBackground", c, active: false);
+        Canvas bg = photoBackground.Add<Canvas>();
+        GameObject roomPhoto = Ui("Photo", photoBackground.transform, 0, 0, Screen.width, Screen.height);
+        roomPhoto.Add<Image>();
+        On(roomPhoto.Add<PointerDown>().onPointerDown, omc, "RayBanner");
 
         // The menu states' panels (the first version's flow: categories, products, product info).
         Transform bottomMenu = Ui("Bottom Menu", c, 0, -400, 1080, 600).transform;
@@ -245,6 +250,8 @@ static class PiyrScene
         GameObject selectHand = Img("Select Hand", c, active: false).gameObject;
         GameObject moveHand = Img("Move Hand", c, active: false).gameObject;
         GameObject rotateHand = Img("Rotate Hand", c, active: false).gameObject;
+        // The hints let the finger through to what they point at.
+        foreach (GameObject hint in new[] { addRipple, swapRipple, selectHand, moveHand, rotateHand }) hint.GetComponent<Image>().raycastTarget = false;
         GameObject internet = Img("Internet Popup", c, 0, 600, false).gameObject;
         Txt("popup_No_Internet", internet.transform);
         PopupBehaviour internetPopup = internet.Add<PopupBehaviour>();

@@ -9,6 +9,7 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
+        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
