@@ -23,7 +23,7 @@ public class StartTests
         while ((line = p.StandardOutput.ReadLine()) != null && line != "end screen") before += line + "\n";
         Assert.Contains("Message: There is no internet connection. Check it and try again.", before);
         Assert.Contains("\"Try again\"", before);
-        // The alert's background covers what is behind it.
+        // The splash under the alert covers what is behind it.
         Assert.Contains("> click Add Button\nno such button", before);
         Assert.DoesNotContain("newfeatures_title", before);
 
