@@ -140,7 +140,7 @@ public class ProductListTests
         Assert.Contains(Model + "rot=(0.00, 180.00, 0.00) scale=(4.46, 4.46, 4.46) hidden\n", s[1]);
         Assert.DoesNotContain("EXTENDED_TRACKED", s[1]);
         Assert.DoesNotContain("model ", s[2]);
-        Assert.Contains(Debug + "Object Debug: pos: (0.0, 0.0, 0.0)\\nrot: (0.0, 0.0, 0.0)\\nsca: (1.0, 1.0, 1.0)\n", s[2]);
+        Assert.Contains(Debug + "Object Debug: \n", s[2]);
     }
 
     [Fact]
@@ -170,14 +170,14 @@ public class ProductListTests
     }
 
     [Fact]
-    public void DebugTextsFollowTheCameraTheModelAndTheFirstChildOfTheTrackingRoot()
+    public void DebugTextsFollowTheCameraTheModelAndTheLastPlacedModel()
     {
         string[] s = Screens(Harness.Play("wait 6; screen; click UseCatalogueNo; wait 0.2; screen; " + Choose("9", "90345678") + "; wait 1; " + Turn + "; screen",
             "DEVICE_DEBUG_BUILD=true"));
         Assert.Contains(Debug + "Camera Transform: (0.0, 100.0, 0.0)\\n(90.0, 0.0, 0.0)\n", s[0]);
         Assert.Contains(Debug + "Camera Transform: (0.0, 150.0, 0.0)\\n(90.0, 0.0, 0.0)\n", s[1]);
         Assert.Contains(Debug + "Object Transform: (0.0, 0.0, 0.0)\\n(0.0, 315.0, 0.0)\n", s[2]);
-        Assert.Contains(Debug + "Object Debug: pos: (0.0, 0.0, 0.0)\\nrot: (0.0, 0.0, 0.0)\\nsca: (1.0, 1.0, 1.0)\n", s[2]);
+        Assert.Contains(Debug + "Object Debug: pos: (0.0, 0.0, 0.0)\\nrot: (0.0, 315.0, 0.0)\\nsca: (0.9, 0.9, 0.9)\n", s[2]);
     }
 
     [Fact]

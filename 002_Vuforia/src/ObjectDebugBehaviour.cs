@@ -28,20 +28,20 @@ public class ObjectDebugBehaviour : MonoBehaviour
     {
         string debugString = string.Empty;
         Transform child = null;
-        // Only the first child is read, so the placed model must be child zero of the tracking
-        // root.
+        // The first child is ImageTargetFound, which is always kept, so the last placed model is the
+        // last child once there is more than one.
         if (PIYRController.instance.UsingMarker)
         {
-            if (_markerTracking.childCount > 0)
+            if (_markerTracking.childCount > 1)
             {
-                child = _markerTracking.GetChild(0);
+                child = _markerTracking.GetChild(_markerTracking.childCount - 1);
             }
         }
         else
         {
-            if (_markerlessTracking.childCount > 0)
+            if (_markerlessTracking.childCount > 1)
             {
-                child = _markerlessTracking.GetChild(0);
+                child = _markerlessTracking.GetChild(_markerlessTracking.childCount - 1);
             }
         }
 
