@@ -11,6 +11,8 @@ public class StartTests
         Assert.Contains("host: pluginLoadCompleted", output);
         Assert.Contains("text Canvas Portrait/NewFeatures/newfeatures_title: What's new", output);
         Assert.DoesNotContain("There is no internet connection", output);
+        // The pager's content starts at its first page, before Start has built the snap points.
+        Assert.DoesNotContain("error:", output);
     }
 
     [Fact]

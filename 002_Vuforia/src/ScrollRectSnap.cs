@@ -86,7 +86,9 @@ public class ScrollRectSnap : MonoBehaviour
                 item.preferredWidth = width;
             }
 
-            SnapToCurrent();
+            // Before Start has built the snap points there is no page to snap to yet.
+            if (points != null)
+                SnapToCurrent();
         }
     }
 
@@ -239,7 +241,7 @@ public class ScrollRectSnap : MonoBehaviour
 
         if (scroll.vertical && snapInV && scroll.verticalNormalizedPosition > 0 && scroll.verticalNormalizedPosition < 1)
         {
-            targetH = points[nearestH];
+            targetV = points[FindNearest(scroll.verticalNormalizedPosition, points)];
             LerpV = true;
         }
 

@@ -82,9 +82,8 @@ static class PiyrScene
         // First launch: the instruction pages and the question whether the printed catalogue is at hand.
         Mover topMenu = Ui("Top Menu", c, 0, 0, 1080, 1600).Add<Mover>("seconds", 0.5f);
         Txt("UseCatalogue_title", topMenu.transform, null, 0, 700);
-        // The pages' content starts a little before its first page: ScrollRectSnap's Awake snaps to the nearest page before it has any.
         GameObject pager = Ui("ScrollView", topMenu.transform, 0, 100, 1000, 1000);
-        RectTransform content = Ui("Content", pager.transform, 1510, 0, 4000, 1000).GetComponent<RectTransform>();
+        RectTransform content = Ui("Content", pager.transform, 1500, 0, 4000, 1000).GetComponent<RectTransform>();
         GameObject[] pages = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
