@@ -146,7 +146,10 @@ public class RoomTests : IClassFixture<RoomTests.SavedRooms>
         Assert.Contains("text Canvas Portrait/FavouritesMenu/Title: Favourites (2)", s[0]);
         Assert.Equal(2, Count(s[0], "image Canvas Portrait/FavouritesMenu/Content/Favourite(Clone)/Thumbnail"));
         string tap = o.Substring(o.IndexOf("> click Favourite(Clone)"));
-        Assert.Contains("\"product_ids\": \"11345678\", \"content_event\": \"[\"piyr_favorite_selected\"", tap);
+        // The tap's stats payload is JSON, its content events a list.
+        var stat = System.Text.Json.JsonDocument.Parse(Regex.Match(tap, "host: logStats link piyr (.*)").Groups[1].Value).RootElement;
+        Assert.Equal("11345678", stat.GetProperty("product_ids").GetString());
+        Assert.Equal("[\"piyr_favorite_selected\",\"piyr_chosen\"]", stat.GetProperty("content_event").GetRawText());
         Assert.Contains("\"piyr_rendered\",\"product_ids\": \"11345678\"", tap);
         Assert.Contains("Message: Remove this product from your favourites?", s[1]);
         Assert.Contains("Title: Favourites (1)", s[1]);

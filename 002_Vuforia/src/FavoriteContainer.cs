@@ -38,7 +38,7 @@ public class FavoriteContainer : MonoBehaviour
 
 	public void OnMenuItemClick()
 	{
-		string stat = "{\"navigation_event\": \"tap\",\"site_level_1\": \"piyr\",\"page_name\": \"piyr\",\"previous_page_name\": \"piyr\", \"product_ids\": \"" + _productID + "\", \"content_event\": \"[\"piyr_favorite_selected\",\"piyr_chosen\"]\"}";
+		string stat = "{\"navigation_event\": \"tap\",\"site_level_1\": \"piyr\",\"page_name\": \"piyr\",\"previous_page_name\": \"piyr\", \"product_ids\": \"" + _productID + "\", \"content_event\": [\"piyr_favorite_selected\",\"piyr_chosen\"]}";
 
 		HostPluginInterface.instance.LogStats("link", "piyr", stat);
 
