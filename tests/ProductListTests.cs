@@ -180,6 +180,30 @@ public class ProductListTests
         Assert.Contains(Debug + "Object Debug: pos: (0.0, 0.0, 0.0)\\nrot: (0.0, 315.0, 0.0)\\nsca: (0.9, 0.9, 0.9)\n", s[2]);
     }
 
+    // In-process: a renderer of several materials (a bundle gives each one) and a repose before anything is placed.
+    [Fact]
+    public void TheEnvironmentMapReachesEachMaterialThatTakesIt()
+    {
+        GameObject env = new GameObject("EnvironmentController"), model = new GameObject("model"), eac = new GameObject("ExternalAssetController");
+        env.SetActive(false);
+        eac.SetActive(false);
+        Texture map = new Texture2D(1, 1);
+        typeof(EnvironmentController).GetField("_environmentMap", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(env.AddComponent<EnvironmentController>(), map);
+        env.SetActive(true);
+        Material plain = new Material(Shader.Find("Standard")), mapped = new Material(Shader.Find("Standard"));
+        mapped.SetTexture("_RSRM", null);
+        typeof(Renderer).GetField("_materials", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(model.AddComponent<MeshRenderer>(), new[] { plain, mapped });
+        eac.AddComponent<ExternalAssetController>().ApplyEnvironmentMap(model);
+        Assert.Same(map, mapped.GetTexture("_RSRM"));
+        Assert.False(plain.HasProperty("_RSRM"));
+    }
+
+    [Fact]
+    public void ReposeBeforeAnythingIsPlacedMovesNothing()
+    {
+        new GameObject("Models").AddComponent<ObjectManipulationController>().ReposePosition();
+    }
+
     [Fact]
     public void ObjectDebugSwitchesItselfOffWhenAReferenceIsMissing()
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,6 +32,17 @@ public class WiyrTests
         Assert.Contains("camera MoveController/Camera pos=(0.00, 1.60, -1.50) rot=(0.00, 20.00, 0.00)", o);
         Assert.Contains("toggle Canvas/Hamburger \"\" on", o);
         Assert.Contains("image Canvas/Instructions/InstructionImage \"instructions with gyroscope\"", o);
+    }
+
+    [Fact]
+    public void AButtonOnAScaledTriggerKeepsTheSizeOfWhatItReplaces()
+    {
+        string assets = Harness.NewDataPath().FullName, room = Path.Combine("RoomBundles", "Android", "100000001");
+        Directory.CreateDirectory(Path.Combine(assets, "RoomBundles", "Android"));
+        File.WriteAllText(Path.Combine(assets, room), File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", room))
+            .Replace("TriggerA pos=0.3,1.2,-0.45", "TriggerA pos=0.3,1.2,-0.45 scale=2,2,2").Replace("TriggerA/Marker scale=0.15,0.15,0.15", "TriggerA/Marker scale=0.075,0.075,0.075"));
+        string o = Harness.Play("wait 1; screen", Scene, "PLAYER_STREAMING_ASSETS=" + assets);
+        Assert.Contains("world button " + Wardrobe + "TriggerA/AnimationButton(Clone) pos=(1.80, 1.20, 1.65) rot=(0.00, 0.00, 0.00) scale=(0.15, 0.15, 0.15)", o);
     }
 
     [Fact]

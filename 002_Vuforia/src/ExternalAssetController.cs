@@ -392,9 +392,7 @@ public class ExternalAssetController : MonoBehaviour {
 
                     if (mat.HasProperty("_RSRM"))
                     {
-                        // This sets the texture on the renderer's first shared material, not on
-                        // mat, whatever material matched.
-                        mr.sharedMaterial.SetTexture("_RSRM", rsrm);
+                        mat.SetTexture("_RSRM", rsrm);
                     }
                 }
             }
@@ -459,11 +457,12 @@ public class ExternalAssetController : MonoBehaviour {
 
         //remove any children from trigger
         Transform triggerTransform = trigger.transform;
-        Vector3 scale = triggerTransform.lossyScale;
+        // Local scales under the trigger: one keeps the trigger's own scale.
+        Vector3 scale = Vector3.one;
         for (int i = triggerTransform.childCount - 1; i >= 0; i--)
         {
             Transform t = triggerTransform.GetChild(i);
-            scale = t.lossyScale;
+            scale = t.localScale;
             // Unparented first so the trigger's childCount drops now, not when Destroy runs at the
             // end of the frame.
             t.SetParent(null);

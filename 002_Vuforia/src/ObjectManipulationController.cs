@@ -119,6 +119,7 @@ public class ObjectManipulationController : MonoBehaviour
             if (Mathf.Abs(_detector.PinchDistanceDelta) > 0.0f && _scalable)
             {
                 pinchDistance = _detector.PinchDistanceDelta;
+                float oldSca = _child.localScale.y;
                 // The pinch delta is added to every axis equally, then each axis is clamped to the
                 // min and max of _minMaxScale; with the defaults a pinch of 0.3 on scale 1.9 ends
                 // at 2.0.
@@ -127,7 +128,6 @@ public class ObjectManipulationController : MonoBehaviour
                                                   Mathf.Clamp(_child.localScale.y, _minMaxScale.x, _minMaxScale.y),
                                                   Mathf.Clamp(_child.localScale.z, _minMaxScale.x, _minMaxScale.y));
 
-                float oldSca = _child.localScale.y;
                 float newSca = _child.localScale.y;
                 _child.localPosition = new Vector3(_child.localPosition.x, _child.localPosition.y * (newSca / oldSca), _child.localPosition.z);
             }
@@ -170,10 +170,15 @@ public class ObjectManipulationController : MonoBehaviour
 
     /// <summary>
     /// Puts the model where the camera's forward ray meets the active object's own up plane, or at
-    /// the world origin when there is no active object or no hit.
+    /// the world origin when there is no hit; before manipulation has started there is no model to
+    /// put.
     /// </summary>
     public void ReposePosition()
     {
+        if (_child == null)
+        {
+            return;
+        }
         Vector3 pos = Vector3.zero;
         if (_detector.ActiveObject != null)
         {
@@ -186,7 +191,6 @@ public class ObjectManipulationController : MonoBehaviour
             }
         }
 
-        // Needs _child to be set, which only happens after manipulation has been started.
         _child.position = pos;
         _child.localPosition = new Vector3(_child.localPosition.x, 0f, _child.localPosition.z);
 
