@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -82,6 +83,22 @@ public class StartupTests
         string without = Screens(Harness.Play(Skipped + "; click No; click Arrow Right; wait 0.5; screen"))[1];
         Assert.DoesNotContain("Arrow", without);
         Assert.Contains("Bottom Bar/", without);
+    }
+
+    // In-process: a button slot left unassigned, which the scene never leaves.
+    [Fact]
+    public void AnUnassignedTutorialButtonSlotLeavesTheOthersReachable()
+    {
+        var go = new UnityEngine.GameObject("Tutorial");
+        go.SetActive(false);
+        var tutorial = go.AddComponent<TutorialController>();
+        var add = new UnityEngine.GameObject("Add Button").AddComponent<UnityEngine.UI.Button>();
+        add.interactable = false;
+        typeof(TutorialController).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tutorial, new[] { null, add });
+        go.SetActive(true);
+        typeof(TutorialController).GetMethod("SetButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tutorial, new object[] { "Add Button", true });
+        Assert.True(add.interactable);
+        UnityEngine.Object.DestroyImmediate(go);
     }
 
     [Fact]

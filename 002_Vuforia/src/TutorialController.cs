@@ -84,8 +84,8 @@ public class TutorialController : MonoBehaviour
         foreach(Button b in _buttons)
         {
             // With duplicate button names the first one wins, and SetButton only reaches that
-            // first button.
-            if (_buttonDictonary.ContainsKey(b.name)) continue;
+            // first button; an unassigned slot is skipped, as in the other loops.
+            if (b == null || _buttonDictonary.ContainsKey(b.name)) continue;
             _buttonDictonary.Add(b.name, b);
         }
     }

@@ -59,6 +59,9 @@ namespace Tordabex
     // the caller.
     private Permissions _permission;
 
+    // Set once the permission dialog or the settings page has taken the focus from the app.
+    private bool _focusLost;
+
     static public PermissionsController Instance
     {
       get
@@ -228,9 +231,16 @@ namespace Tordabex
 
     void Update()
     {
-      // Runs once per pending request: disabling first stops any repeat check on the next frame.
-      if (Application.isFocused)
+      // The dialog or the settings page takes the focus some frames after the request, so the
+      // check waits until the app has lost the focus and has it back.
+      if (!Application.isFocused)
       {
+        _focusLost = true;
+      }
+      // Runs once per pending request: disabling first stops any repeat check on the next frame.
+      if (_focusLost && Application.isFocused)
+      {
+        _focusLost = false;
         enabled = false;
         // Get permission again and return via callback.
         AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
