@@ -120,20 +120,31 @@ public class GuiHelperTests
     }
 
     [Fact]
-    public void LayoutGroupMoverSpreadsOverSecondsAndBackOnTheNextCall()
+    public void MoversGoOverSecondsOrAtTheirSpeedAndBackOnTheNextCall()
     {
         Clean();
-        GameObject go = Go();
+        GameObject go = Go(), panel = Go();
         var group = go.AddComponent<HorizontalLayoutGroup>();
         group.spacing = 10;
         var mover = Add<LayoutGroupMover>(go, "end", 200f, "seconds", 0.5f);
-        Start(go);
+        var panelMover = Add<Mover>(panel, "end", new Vector2(0, 300), "speed", 100f);
+        Start(go, panel);
         mover.MoveOverSeconds();
         Run(0.7f);
         Assert.Equal(200f, group.spacing);
         mover.MoveOverSeconds();
         Run(0.7f);
         Assert.Equal(10f, group.spacing);
+
+        // At 100 a second, 0.1 s a step (one at the call, then one a frame): a second on the way, then at the end, then back.
+        panelMover.MoveOverSpeed();
+        Run(0.9f);
+        Assert.Equal(100f, Rt(panel).anchoredPosition.y, 0);
+        Run(2.5f);
+        Assert.Equal(300f, Rt(panel).anchoredPosition.y);
+        panelMover.MoveOverSpeed();
+        Run(3f);
+        Assert.Equal(0f, Rt(panel).anchoredPosition.y);
     }
 
     [Fact]
@@ -187,6 +198,11 @@ public class GuiHelperTests
         Assert.Equal(new Vector3(0, 0, -314), r[3].localPosition);
         Assert.Equal(new Vector3(342, 180, 180), Angles(height));
         Assert.Equal(new Vector3(325, 577, 1), Round(canvas.transform.localScale));
+
+        // In front and a little to the left, the yaw toward the camera reads just below 360: the height line faces front.
+        cam.transform.position = new Vector3(-1, 1, 3);
+        Frame(0);
+        Assert.Equal(0f, Angles(height).y);
     }
 
     [Fact]
@@ -240,6 +256,20 @@ public class GuiHelperTests
         Input.gyro.attitude = Quaternion.Euler(0, 60, 0);
         Run(2.1f);
         Assert.Equal(new Vector3(0, 60, 0), Angles(cam));
+    }
+
+    [Fact]
+    public void TheWalkingCameraTakesTheRoomsYawWhicheverWayThePhoneFacedAtTheStart()
+    {
+        Clean();
+        Input.gyro.attitude = Quaternion.Euler(0, 30, 0);
+        Camera cam = MainCamera();
+        cam.gameObject.AddComponent<Rigidbody>();
+        GameObject go = Go();
+        var move = Add<MoveController>(go, "Head", Go().AddComponent<GvrHead>(), "UnityCamera", cam, "CameraCollider", cam.gameObject.AddComponent<SphereCollider>());
+        Start(go);
+        move.SetYawBase(20);
+        Assert.Equal(new Vector3(0, 20, 0), Angles(cam.gameObject));
     }
 
     // A fresh scene; 0.1 s frames; UI objects; components added inactive with their serialized fields.

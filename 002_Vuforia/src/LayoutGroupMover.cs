@@ -46,19 +46,17 @@ public class LayoutGroupMover : MonoBehaviour
     public void MoveOverSpeed()
     {
         lg = gameObject.GetComponent<HorizontalLayoutGroup>();
-        // Passes speed as a duration to the timed version, so speed is read as seconds here.
-        StartCoroutine(MoveOverSeconds(end, speed, _open));
+        StartCoroutine(MoveOverSpeed(end, speed, _open));
     }
 
     public IEnumerator MoveOverSpeed(float end, float speed, bool open)
     {
         if (open)
         {
-            // Exact float equality is used as the stop test; with a step of speed times frame time
-            // the spacing can step past end and the loop keeps running.
+            // MoveTowards stops exactly on the target, so the equality test ends the loop.
             while (lg.spacing != end)
             {
-                lg.spacing = lg.spacing + speed * Time.deltaTime;
+                lg.spacing = Mathf.MoveTowards(lg.spacing, end, speed * Time.deltaTime);
                 yield return new WaitForEndOfFrame();
             }
         }
@@ -66,10 +64,13 @@ public class LayoutGroupMover : MonoBehaviour
         {
             while (lg.spacing != begin)
             {
-                lg.spacing = lg.spacing - speed * Time.deltaTime;
+                lg.spacing = Mathf.MoveTowards(lg.spacing, begin, speed * Time.deltaTime);
                 yield return new WaitForEndOfFrame();
             }
         }
+
+        // Each completed move flips direction, so the next call goes the other way.
+        _open = !_open;
     }
 
     public IEnumerator MoveOverSeconds(float end, float seconds, bool open)

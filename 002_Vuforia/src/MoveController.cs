@@ -19,10 +19,8 @@ public class MoveController : MonoBehaviour {
 
 	/// Defines the movement vector as derived from the translation stick
 	public Vector2 TranslationOffset{
-		// Every property read reruns UpdateInputs, which advances yaw offsets and may toggle
-		// animations, so reads are not side-effect free.
+		// The inputs are read once a frame, in Update; a property read has no side effects.
 		get {
-			UpdateInputs ();
 			return _translationOffset;
 		}
 	}
@@ -30,7 +28,6 @@ public class MoveController : MonoBehaviour {
 	/// Defines the rotation offset as derived from the rotation stick
 	public Vector2 RotationOffset{
 		get {
-			UpdateInputs ();
 			return _rotationOffset;
 		}
 	}
@@ -38,7 +35,6 @@ public class MoveController : MonoBehaviour {
 	/// Defines the orientation output due to the attitude source and used rotation stick
 	public Quaternion CurrentOrientation{
 		get {
-			UpdateInputs ();
 			return _currentOrientation;
 		}
 	}
@@ -63,8 +59,8 @@ public class MoveController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Combines the gyro head rotation with a yaw made of the first head yaw, a settable base and
-	/// accumulated stick yaw.
+	/// Combines the gyro head rotation with a yaw made of a settable base and accumulated stick
+	/// yaw, less the first head yaw.
 	/// </summary>
 	private class GyroSource : AttitudeSource{
 		private Quaternion headOrientation;
@@ -122,7 +118,9 @@ public class MoveController : MonoBehaviour {
 		public Quaternion GetAttitude(Vector2 delta){
 			EnsureOrientationCorrectness ();
 			yawOffset += delta.x;
-			Quaternion yaw = Quaternion.AngleAxis (headStartYaw + yawBase + yawOffset, Vector3.up);
+			// The head already carries its starting yaw, so it is taken off: at the start the view
+			// looks along yawBase.
+			Quaternion yaw = Quaternion.AngleAxis (yawBase + yawOffset - headStartYaw, Vector3.up);
 			// Order matters: yaw is applied in world space first, the screen-roll correction last
 			// in local space.
 			return yaw*headOrientation*currentOrientationCorrection;
@@ -200,8 +198,8 @@ public class MoveController : MonoBehaviour {
 		
 		if (moving) {
 			// The force follows the camera's full rotation, so a pitched camera also pushes
-			// vertically; fixed frame time keeps the impulse per frame constant.
-			Vector3 forceDirection = UnityCamera.transform.localRotation * new Vector3 (translate.x, 0, translate.y) * Time.fixedDeltaTime;
+			// vertically; the frame time keeps the push per second the same at any frame rate.
+			Vector3 forceDirection = UnityCamera.transform.localRotation * new Vector3 (translate.x, 0, translate.y) * Time.deltaTime;
 			body.AddForce (forceDirection, ForceMode.Impulse);
 		}
     }

@@ -61,8 +61,7 @@ public class Mover : MonoBehaviour
     public void MoveOverSpeed()
     {
         rt = gameObject.GetComponent<RectTransform>();
-        // Passes speed as a duration to the timed version, so speed is read as seconds here.
-        StartCoroutine(MoveOverSeconds(end, speed, _open));
+        StartCoroutine(MoveOverSpeed(end, speed, _open));
     }
 
     public IEnumerator MoveOverSpeed(Vector2 end, float speed, bool open)

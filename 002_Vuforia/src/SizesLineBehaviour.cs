@@ -20,8 +20,8 @@ public class SizesLineBehaviour : MonoBehaviour
         if (_height)
         {
             // Height lines snap to facing front or back, 0° or 180° yaw and roll, instead of
-            // turning freely.
-            if (targetAngles.y < -90 || targetAngles.y > 90)
+            // turning freely; Euler yaw runs from 0 to 360, so back is between 90 and 270.
+            if (targetAngles.y > 90 && targetAngles.y < 270)
             {
                 targetAngles.y = 180;
                 targetAngles.z = 180;
