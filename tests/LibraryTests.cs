@@ -22,7 +22,9 @@ public class LibraryTests
         VersionContainer.LocalVersion = new Version(2, 3, 10);
         Assert.True(VersionController.MajorUpdate(new Version(3, 0, 0)));
         Assert.False(VersionController.MajorUpdate(new Version(2, 9, 0)));
-        Assert.True(VersionController.MinorUpdate(new Version(1, 5, 0)));
+        Assert.True(VersionController.MinorUpdate(new Version(2, 5, 0)));
+        // A higher minor under a lower major is older.
+        Assert.False(VersionController.MinorUpdate(new Version(1, 5, 0)));
         Assert.False(VersionController.MinorUpdate(new Version(2, 3, 99)));
 
         Version before = VersionContainer.LocalVersion;

@@ -54,7 +54,7 @@ public class DynamicDataSetLoader : MonoBehaviour {
 
 	    dataSet.Load(dataSetName);
 		IEnumerable<TrackableBehaviour> tbs = TrackerManager.Instance.GetStateManager().GetTrackableBehaviours();
-		GameObject objectToDisable = null;
+		List<GameObject> objectsToDisable = new List<GameObject>();
 
 		foreach (TrackableBehaviour tb in tbs) {
 			// Behaviours made by loading the data set carry this default name; each one is copied
@@ -63,7 +63,7 @@ public class DynamicDataSetLoader : MonoBehaviour {
 				MyDebug.Log(tb.TrackableName);
 				ImageTargetBehaviour itb = PIYRController.instance.TrackingHandler.gameObject.AddComponent<ImageTargetBehaviour>();
 				GetCopyOf<TrackableBehaviour>(itb, tb);
-				objectToDisable = tb.gameObject;
+				objectsToDisable.Add(tb.gameObject);
 
 				// The tracker is stopped before activating a data set and started again
 				// afterwards.
@@ -80,8 +80,8 @@ public class DynamicDataSetLoader : MonoBehaviour {
 			}
 		}		
 
-		// Only the last matching object is disabled.
-		if (objectToDisable != null) {
+		// Every matching object is disabled.
+		foreach (GameObject objectToDisable in objectsToDisable) {
 			objectToDisable.SetActive (false);
 		}
     }

@@ -60,9 +60,9 @@ public class HostPluginInterface: MonoBehaviour
 		else
 		{
 			response = jo.CallStatic<string>("GetScene");
+			// Marks the session as host-launched; GetLocale and PluginLoadCompleted read this flag.
+			PlayerPrefs.SetString("LaunchedFromNative", "true");
 		}
-        // Marks the session as host-launched; GetLocale and PluginLoadCompleted read this flag.
-        PlayerPrefs.SetString("LaunchedFromNative", "true");
         MyDebug.Log("GetScene() returns: " + response);
         return response;
     }

@@ -11,8 +11,8 @@ public class VersionController
     }
 
     /// <summary>
-    /// Minor is compared regardless of Major, so a remote 1.5 against a local 2.3 still counts as
-    /// an update.
+    /// Minor is compared only within the same Major, so a remote 1.5 against a local 2.3 is no
+    /// update.
     /// </summary>
     public static bool MinorUpdate(Version external)
     {
@@ -21,7 +21,7 @@ public class VersionController
             return true;
         }
 
-        if (VersionContainer.LocalVersion.Minor < external.Minor)
+        if (VersionContainer.LocalVersion.Major == external.Major && VersionContainer.LocalVersion.Minor < external.Minor)
         {
             return true;
         }
@@ -30,7 +30,8 @@ public class VersionController
     }
 
     /// <summary>
-    /// Returns true when any part of the remote version is higher than the local one.
+    /// Returns true when the remote version is higher than the local one, its parts compared in
+    /// order.
     /// </summary>
     private static bool BuildUpdate(Version external)
     {
@@ -39,12 +40,12 @@ public class VersionController
             return true;
         }
 
-        if (VersionContainer.LocalVersion.Minor < external.Minor)
+        if (VersionContainer.LocalVersion.Major == external.Major && VersionContainer.LocalVersion.Minor < external.Minor)
         {
             return true;
         }
 
-        if(VersionContainer.LocalVersion.Build < external.Build)
+        if(VersionContainer.LocalVersion.Major == external.Major && VersionContainer.LocalVersion.Minor == external.Minor && VersionContainer.LocalVersion.Build < external.Build)
         {
             return true;
         }
