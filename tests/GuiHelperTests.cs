@@ -301,7 +301,7 @@ public class GuiHelperTests
 
     static RectTransform Rt(GameObject go) { return (RectTransform)go.transform; }
 
-    static T Add<T>(GameObject go, params object[] fields) where T : Component
+    internal static T Add<T>(GameObject go, params object[] fields) where T : Component
     {
         go.SetActive(false);
         T c = go.AddComponent<T>();

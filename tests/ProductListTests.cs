@@ -185,10 +185,9 @@ public class ProductListTests
     public void TheEnvironmentMapReachesEachMaterialThatTakesIt()
     {
         GameObject env = new GameObject("EnvironmentController"), model = new GameObject("model"), eac = new GameObject("ExternalAssetController");
-        env.SetActive(false);
         eac.SetActive(false);
         Texture map = new Texture2D(1, 1);
-        typeof(EnvironmentController).GetField("_environmentMap", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(env.AddComponent<EnvironmentController>(), map);
+        GuiHelperTests.Add<EnvironmentController>(env, "_environmentMap", map);
         env.SetActive(true);
         Material plain = new Material(Shader.Find("Standard")), mapped = new Material(Shader.Find("Standard"));
         mapped.SetTexture("_RSRM", null);

@@ -90,11 +90,9 @@ public class StartupTests
     public void AnUnassignedTutorialButtonSlotLeavesTheOthersReachable()
     {
         var go = new UnityEngine.GameObject("Tutorial");
-        go.SetActive(false);
-        var tutorial = go.AddComponent<TutorialController>();
         var add = new UnityEngine.GameObject("Add Button").AddComponent<UnityEngine.UI.Button>();
         add.interactable = false;
-        typeof(TutorialController).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tutorial, new[] { null, add });
+        var tutorial = GuiHelperTests.Add<TutorialController>(go, "_buttons", new[] { null, add });
         go.SetActive(true);
         typeof(TutorialController).GetMethod("SetButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tutorial, new object[] { "Add Button", true });
         Assert.True(add.interactable);
