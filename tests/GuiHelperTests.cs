@@ -99,7 +99,7 @@ public class GuiHelperTests
         Add<OnToggleOn2>(images).onValueChanged.AddListener(() => changes++);
         Start(bar, go, images);
 
-        Assert.Equal(new[] { 54f, 270f, 540f, 810f, 1026f }, System.Array.ConvertAll(buttons, b => Mathf.Round(b.position.x)));
+        Assert.Equal(new[] { 54f, 297f, 540f, 783f, 1026f }, System.Array.ConvertAll(buttons, b => Mathf.Round(b.position.x)));
         Assert.Same(off, button.image.sprite);
         swap.ToggleButton();
         Assert.Same(on, button.image.sprite);

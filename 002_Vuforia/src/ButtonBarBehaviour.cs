@@ -21,12 +21,11 @@ public class ButtonBarBehaviour : MonoBehaviour {
 
 		if (_buttons.Length > 2) {
 
-			// Spreads the inner buttons evenly; the offset here is a fraction subtracted from a
-			// pixel width, not a pixel value.
-			float innerButtonsOffsetX = (Screen.width - (2 * _outerButtonsOffset)) / (_buttons.Length - 1);
+			// Spreads the inner buttons evenly between the two outer insets.
+			float innerButtonsOffsetX = Screen.width * (1 - 2 * _outerButtonsOffset) / (_buttons.Length - 1);
 
 			for (int i = 1; i < _buttons.Length - 1; i++) {
-				_buttons [i].position = new Vector2 (innerButtonsOffsetX * i, _buttons [i].position.y);
+				_buttons [i].position = new Vector2 (Screen.width * _outerButtonsOffset + innerButtonsOffsetX * i, _buttons [i].position.y);
 			}
 		}
     }

@@ -65,8 +65,9 @@ public class DynamicDataSetLoader : MonoBehaviour {
 				GetCopyOf<TrackableBehaviour>(itb, tb);
 				objectsToDisable.Add(tb.gameObject);
 
-				// The tracker is stopped before activating a data set and started again
-				// afterwards.
+				// The data set is activated once, at the first match; the tracker is stopped
+				// before activating it and started again afterwards.
+				if (objectsToDisable.Count > 1) continue;
 				tracker.Stop();
 
 				// Activate the dataset

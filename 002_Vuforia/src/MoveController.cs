@@ -135,8 +135,8 @@ public class MoveController : MonoBehaviour {
 		public Quaternion GetAttitude(Vector2 delta){
 			Vector2 d = delta;
 			yaw += d.x;
-			// Stick up lowers pitch; pitch is unbounded, so the view can roll past vertical.
-			pitch -= d.y;
+			// Stick up lowers pitch, down to straight up or down and no further.
+			pitch = Mathf.Clamp (pitch - d.y, -90f, 90f);
 			return Quaternion.Euler (pitch,yawBase+yaw,0f);
 		}
 		public void SetYawBase(float yawBase){

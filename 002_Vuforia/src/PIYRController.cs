@@ -296,7 +296,7 @@ public class PIYRController : MonoBehaviour
         // ones 0.205, and en_AU 0.211.
         switch (_locale)
         {
-            case "zh_CH":
+            case "zh_CN":
                 return 0.2f;
             case "zh_HK":
                 return 0.2f;

@@ -127,7 +127,7 @@ public class ScrollRectSnap : MonoBehaviour
         }
         else
         {
-            points[0] = 0;
+            points = new float[1];
         }
     }
     /// <summary>
@@ -225,7 +225,7 @@ public class ScrollRectSnap : MonoBehaviour
                 //set it to the next panel in the direction of the intertia (this is to support quick flicks)
                 if (scroll.velocity.x < 0)
                     nearestH = dragStartNearest + 1;
-                else if (scroll.velocity.x > 1)
+                else if (scroll.velocity.x > 0)
                     nearestH = dragStartNearest - 1;
                 nearestH = Mathf.Clamp(nearestH, 0, points.Length - 1);
             }

@@ -54,9 +54,10 @@ public class TutorialObjectContainer : ProductObjectContainer
     private void DistanceToRotation()
     {
         if (_target == Vector3.zero) _target = TutorialController.instance.GetTarget();
-        // Only yaw is compared. For example, a y of 370 becomes 10 and matches a target of 30,
-        // since 20 is under 36. Near 0 and 360 no wraparound is applied.
+        // Only yaw is compared, the short way round. For example, a y of 370 becomes 10 and matches
+        // a target of 30, since 20 is under 36; so does a y of 350 against a target of 10.
         float distance = Mathf.Abs((transform.localEulerAngles.y % 360f) - _target.y);
+        distance = Mathf.Min(distance, 360f - distance);
         if (distance < 36f)
         {
             transform.localEulerAngles = _target;
