@@ -15,7 +15,7 @@ public class ButtonBarBehaviour : MonoBehaviour {
 		}
 
 		if (_buttons.Length > 1) {
-			float outerButtonsOffsetX = outerButtonsOffsetX = Screen.width * (1-_outerButtonsOffset);
+			float outerButtonsOffsetX = Screen.width * (1-_outerButtonsOffset);
 			_buttons [_buttons.Length - 1].position = new Vector2 (outerButtonsOffsetX, _buttons[_buttons.Length- 1].position.y);
 		}
 

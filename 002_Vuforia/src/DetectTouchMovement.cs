@@ -76,7 +76,7 @@ public class DetectTouchMovement
 
         if (Input.touchCount == 1 && ValidRay && ActiveObject != null)
         {
-            Ray ray = Camera.main.ScreenPointToRay((Vector3)Input.GetTouch(0).position);
+            Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
             // The plane the object stands on, as ObjectManipulationController.ReposePosition takes it.
             Plane plane = new Plane(ActiveObject.up, ActiveObject.position);
             float enter;

@@ -94,10 +94,10 @@ public class ExternalAssetController : MonoBehaviour {
 
     public void Start()
     {
-        string products = Path.Combine(Application.streamingAssetsPath, "products.xml");
+        string productsPath = Path.Combine(Application.streamingAssetsPath, "products.xml");
         // Products come from products.xml in StreamingAssets; RemoveProductsNotInJSON then trims
         // them to those the JSON also knows.
-        ProductList = new ProductInfoDownloader().LoadProductInfo(products);
+        ProductList = new ProductInfoDownloader().LoadProductInfo(productsPath);
         
 
         StartCoroutine(RemoveProductsNotInJSON());
@@ -241,7 +241,7 @@ public class ExternalAssetController : MonoBehaviour {
                 continue;
             }
 
-            GameObject item = (GameObject)Instantiate(_productMenuPrefab);
+            GameObject item = Instantiate(_productMenuPrefab);
             item.name = p.Id.ToString();
             item.transform.SetParent(_productMenuParent);
             // Reset after SetParent, which keeps world scale and would otherwise leave the item
@@ -331,8 +331,7 @@ public class ExternalAssetController : MonoBehaviour {
         // product id and, below, $version$ with its version.
         url = ProductInfoDownloaderJSON.instance.GetProductInfoFromJson.config.asset_path.Replace("$file$", p.Id.ToString());
         AssetApiModel productInfo;
-        bool contains = ProductInfoDownloaderJSON.instance.ProductsFromJSON.TryGetValue(p.Id, out productInfo);
-        if (contains)
+        if (ProductInfoDownloaderJSON.instance.ProductsFromJSON.TryGetValue(p.Id, out productInfo))
         {
             url = url.Replace("$version$", productInfo.version);
         } else

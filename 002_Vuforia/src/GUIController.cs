@@ -107,13 +107,13 @@ public class GUIController : MonoBehaviour
         char[] stringSeparators = { '-' };
         // Expects an operating system string with a '-' followed by a number and a space, as in
         // "... API-19 ..."; otherwise indexing or int.Parse throws.
-        var split = SystemInfo.operatingSystem.Split(stringSeparators);
+        var osParts = SystemInfo.operatingSystem.Split(stringSeparators);
 
-        var split2 = split[1].Split(' ');
-        MyDebug.Log(split2[0] + "-------" + split2[1]);
+        var apiLevelParts = osParts[1].Split(' ');
+        MyDebug.Log(apiLevelParts[0] + "-------" + apiLevelParts[1]);
 
         // Values below 19 disable the catalogue option, as a missing gyroscope does.
-        if (int.Parse(split2[0]) < 19)
+        if (int.Parse(apiLevelParts[0]) < 19)
         {
             GetGUIElement("UseCatalogueNo").GetComponent<Button>().interactable = false;
             Text[] texts = GetGUIElement("UseCatalogueNo").GetComponentsInChildren<Text>();
@@ -175,7 +175,7 @@ public class GUIController : MonoBehaviour
 
     public void RecalculateRightToLeftTexts()
     {
-        DateTime result = System.DateTime.Now;
+        DateTime startTime = System.DateTime.Now;
         // Layout is forced first so multiline texts are re-split with current line widths.
         Canvas.ForceUpdateCanvases();
         foreach (RightToLeftText rtlt in _rtlts)
@@ -186,7 +186,7 @@ public class GUIController : MonoBehaviour
             }
         }
 
-        Debug.Log(DateTime.Now - result);
+        Debug.Log(DateTime.Now - startTime);
        
     }
 
@@ -196,27 +196,27 @@ public class GUIController : MonoBehaviour
     /// </summary>
     public void MoveAfterRotate()
     {
-        var canvasPortrait2 = GetGUIElement("Canvas Portrait").GetComponent<RectTransform>();
+        var canvasPortrait = GetGUIElement("Canvas Portrait").GetComponent<RectTransform>();
         var blackscreen = GetGUIElement("GreyTransparant");
-        blackscreen.GetComponent<Mover>().End = new Vector2(0, canvasPortrait2.sizeDelta.y);
+        blackscreen.GetComponent<Mover>().End = new Vector2(0, canvasPortrait.sizeDelta.y);
         var topMenu = GetGUIElement("Top Menu");
-        topMenu.GetComponent<Mover>().End = new Vector2(0, canvasPortrait2.sizeDelta.y);
+        topMenu.GetComponent<Mover>().End = new Vector2(0, canvasPortrait.sizeDelta.y);
 
         if (!blackscreen.GetComponent<Mover>().Open)
         {
-            blackscreen.GetComponent<RectTransform>().offsetMax = new Vector2(0, canvasPortrait2.sizeDelta.y);
-            blackscreen.GetComponent<RectTransform>().offsetMin = new Vector2(0, canvasPortrait2.sizeDelta.y);
+            blackscreen.GetComponent<RectTransform>().offsetMax = new Vector2(0, canvasPortrait.sizeDelta.y);
+            blackscreen.GetComponent<RectTransform>().offsetMin = new Vector2(0, canvasPortrait.sizeDelta.y);
         }
 
-        var rectTransform = topMenu.GetComponent<RectTransform>().position;
-        rectTransform = new Vector3(canvasPortrait2.sizeDelta.y, rectTransform.y, rectTransform.z);
+        var topMenuPosition = topMenu.GetComponent<RectTransform>().position;
+        topMenuPosition = new Vector3(canvasPortrait.sizeDelta.y, topMenuPosition.y, topMenuPosition.z);
 
         var bottomMenu = GetGUIElement("Transparant Bottom");
         bottomMenu.GetComponent<Mover>().End = new Vector2(0, 0);
         if (bottomMenu.GetComponent<Mover>().Open)
         {
-            bottomMenu.GetComponent<RectTransform>().offsetMax = new Vector2(0, -canvasPortrait2.sizeDelta.y);
-            bottomMenu.GetComponent<RectTransform>().offsetMin = new Vector2(0, -canvasPortrait2.sizeDelta.y);
+            bottomMenu.GetComponent<RectTransform>().offsetMax = new Vector2(0, -canvasPortrait.sizeDelta.y);
+            bottomMenu.GetComponent<RectTransform>().offsetMin = new Vector2(0, -canvasPortrait.sizeDelta.y);
         }
     }
 }

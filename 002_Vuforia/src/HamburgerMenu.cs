@@ -78,7 +78,7 @@ public class HamburgerMenu : MonoBehaviour
         _metricButton.color = _isMetric ? _activeColor : _inactiveColor;
         _imperialButton.color = _isMetric ? _inactiveColor : _activeColor;
 
-        // Changing mÅft text
+        // Changing m/ft text
         if (_isMetric)
         {
             _mft.text = "m";
@@ -108,34 +108,34 @@ public class HamburgerMenu : MonoBehaviour
     public void OnChangeHeight()
     {
         // TryParse leaves 0 for empty or non-numeric text, so a blank field counts as zero.
-        int input;
-        int.TryParse(_mInput.text, out input);
+        int mInput;
+        int.TryParse(_mInput.text, out mInput);
         int cmInput;
         int.TryParse(_cmInput.text, out cmInput);
 
         if (_isMetric)
         {
             // Carries overflow into the larger unit, e.g. 1 m 250 cm becomes 3 m 50 cm.
-            input += Mathf.FloorToInt(cmInput / 100);
+            mInput += Mathf.FloorToInt(cmInput / 100);
             cmInput = Mathf.RoundToInt(cmInput % 100);
             // The larger unit is capped at 9, but the remainder is kept.
-            if (input > 9)
+            if (mInput > 9)
             {
-                input = 9;
+                mInput = 9;
             }
-            _mInput.text = input.ToString();
+            _mInput.text = mInput.ToString();
             _cmInput.text = cmInput.ToString();
         }
         else
         {
             // Same carry at 12 inches per foot, e.g. 5 ft 14 in becomes 6 ft 2 in.
-            input += Mathf.FloorToInt(cmInput / 12);
+            mInput += Mathf.FloorToInt(cmInput / 12);
             cmInput = Mathf.RoundToInt(cmInput % 12);
-            if (input > 9)
+            if (mInput > 9)
             {
-                input = 9;
+                mInput = 9;
             }
-            _mInput.text = input.ToString();
+            _mInput.text = mInput.ToString();
             _cmInput.text = cmInput.ToString();
         }
         
@@ -147,15 +147,15 @@ public class HamburgerMenu : MonoBehaviour
     /// </summary>
     private void SaveHeight()
     {
-        int input;
-        int.TryParse(_mInput.text, out input);
+        int mInput;
+        int.TryParse(_mInput.text, out mInput);
         int cmInput;
         int.TryParse(_cmInput.text, out cmInput);
 
         // Stores the unit flag with the numbers, because the values only make sense in the unit
         // they were entered in.
         PlayerPrefs.SetInt("units_metric", _isMetric ? 1 : 0);
-        PlayerPrefs.SetInt("units_m", input);
+        PlayerPrefs.SetInt("units_m", mInput);
         PlayerPrefs.SetInt("units_cm", cmInput);
     }
 

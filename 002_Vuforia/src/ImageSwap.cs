@@ -27,16 +27,16 @@ public class ImageSwap : MonoBehaviour {
 	/// </summary>
 	public void Swap(){
 
-		Button b = GetComponent<Button>();
+		Button button = GetComponent<Button>();
 
-		if(b.targetGraphic == images[0]){
+		if(button.targetGraphic == images[0]){
 			images[0].gameObject.SetActive(false);
 			images[1].gameObject.SetActive(true);
-			b.targetGraphic  = images[1];
+			button.targetGraphic  = images[1];
 		}else{
 			images[1].gameObject.SetActive(false);
 			images[0].gameObject.SetActive(true);
-			b.targetGraphic = images[0];
+			button.targetGraphic = images[0];
 		}
 	}
 }

@@ -29,55 +29,55 @@ public class MenuController : MonoBehaviour {
     }
   }
 
-  public void CloseAllButThis(Animator a) {
+  public void CloseAllButThis(Animator menu) {
     MyDebug.Log ("CAMERAROTDOTS: " + Camera.main.transform.localRotation.eulerAngles);
-    foreach (var b in _animators) {
+    foreach (var animator in _animators) {
       // Only menus currently in their "_Open" state get the toggle, so a closed menu is never
       // reopened by mistake.
-      if (b !=a && b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Open")) {
-        b.SetTrigger("Toggle");
+      if (animator !=menu && animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Open")) {
+        animator.SetTrigger("Toggle");
       }
     }
   }
 
   public void CloseAll() {
-    foreach (var b in _animators) {
-      if (b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Open")) {
-        b.SetTrigger("Toggle");
+    foreach (var animator in _animators) {
+      if (animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Open")) {
+        animator.SetTrigger("Toggle");
       }
     }
   }
 
-  public void CloseAllButThisSwap(Animator a) {
+  public void CloseAllButThisSwap(Animator menu) {
     // Does nothing at all when the active product container does not allow swapping.
     if (!PIYRController.instance.ActiveProductObjectContainer.EnableSwapping) return;
-    foreach (var b in _animators) {
-      if (b == a) {
+    foreach (var animator in _animators) {
+      if (animator == menu) {
         // The requested menu is toggled only from "_Close" or "_Entry", so a second tap never
         // closes it again.
-        if (b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Close") || b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Entry")) {
-          b.SetTrigger("Toggle");
+        if (animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Close") || animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Entry")) {
+          animator.SetTrigger("Toggle");
         }
-      } else if (b == _animators[2]) {
+      } else if (animator == _animators[2]) {
         // The third animator is never toggled here; instead the category menu on the second
         // animator is told to show the product's first category, with the flag telling it whether
         // that menu was closed. This needs at least three animators and a non-empty category list.
-        if (b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Close") || b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Entry")) {
+        if (animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Close") || animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Entry")) {
           _animators[1].gameObject.GetComponent<CategoryMenu>().OnMenuItemClick(PIYRController.instance.ActiveProductObjectContainer.Product.Categories[0], true);
         } else {
           _animators[1].gameObject.GetComponent<CategoryMenu>().OnMenuItemClick(PIYRController.instance.ActiveProductObjectContainer.Product.Categories[0], false);
         }
-      } else if (b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Open")) {
-        b.SetTrigger("Toggle");
+      } else if (animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Open")) {
+        animator.SetTrigger("Toggle");
       }
     }
   }
 
-  public void CloseAllButThisAndCategory(Animator a) {
-    foreach (var b in _animators) {
+  public void CloseAllButThisAndCategory(Animator menu) {
+    foreach (var animator in _animators) {
       // Same as closing all but one, except the category menu is left open.
-      if (b != a && b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Open") && b.runtimeAnimatorController.name != "CategoryMenu") {
-        b.SetTrigger("Toggle");
+      if (animator != menu && animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Open") && animator.runtimeAnimatorController.name != "CategoryMenu") {
+        animator.SetTrigger("Toggle");
       }
     }
   }
@@ -87,21 +87,21 @@ public class MenuController : MonoBehaviour {
   /// products menu was among those just closed, so backing out of products lands on categories.
   /// </summary>
   public void Back() {
-    bool id = false;
+    bool productsMenuClosed = false;
     //reopen category if needed
     Animator categoryAnimator = null;
-    foreach (var b in _animators) {
-      if (b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Open") && b.runtimeAnimatorController.name != "CategoryMenu") {
-        b.SetTrigger("Toggle");
-        if (b.runtimeAnimatorController.name == "ProductsMenu" ) {
-          id = true;
+    foreach (var animator in _animators) {
+      if (animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Open") && animator.runtimeAnimatorController.name != "CategoryMenu") {
+        animator.SetTrigger("Toggle");
+        if (animator.runtimeAnimatorController.name == "ProductsMenu" ) {
+          productsMenuClosed = true;
         }
-      } else if (b.GetCurrentAnimatorStateInfo(0).IsName(b.runtimeAnimatorController.name.ToString() + "_Open") && b.runtimeAnimatorController.name == "CategoryMenu" ) {
-        categoryAnimator = b;
+      } else if (animator.GetCurrentAnimatorStateInfo(0).IsName(animator.runtimeAnimatorController.name + "_Open") && animator.runtimeAnimatorController.name == "CategoryMenu" ) {
+        categoryAnimator = animator;
       }
     }
 
-    if (!id && categoryAnimator) {
+    if (!productsMenuClosed && categoryAnimator) {
       categoryAnimator.SetTrigger("Toggle");
     }
   }

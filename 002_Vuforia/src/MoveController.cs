@@ -13,8 +13,8 @@ public class MoveController : MonoBehaviour {
 	public RectTransform TranslationStickRegion;
 	public RectTransform RotationStickRegion;
 
-	public void ToggleRotationStick(bool b){
-		RotationStickRegion.gameObject.SetActive(b);
+	public void ToggleRotationStick(bool active){
+		RotationStickRegion.gameObject.SetActive(active);
 	}
 
 	/// Defines the movement vector as derived from the translation stick
@@ -133,10 +133,9 @@ public class MoveController : MonoBehaviour {
 		private float yaw;
 		private float pitch;
 		public Quaternion GetAttitude(Vector2 delta){
-			Vector2 d = delta;
-			yaw += d.x;
+			yaw += delta.x;
 			// Stick up lowers pitch, down to straight up or down and no further.
-			pitch = Mathf.Clamp (pitch - d.y, -90f, 90f);
+			pitch = Mathf.Clamp (pitch - delta.y, -90f, 90f);
 			return Quaternion.Euler (pitch,yawBase+yaw,0f);
 		}
 		public void SetYawBase(float yawBase){
@@ -237,7 +236,7 @@ public class MoveController : MonoBehaviour {
 	//Find if a sleected screen position intersects an animation trigger object
 	private ObjectAnimationController GetAnimationUnderPosition(Vector2 screenPosition){
 		int foundHits;
-		Ray screenRay = UnityCamera.ScreenPointToRay ((Vector3)screenPosition);
+		Ray screenRay = UnityCamera.ScreenPointToRay (screenPosition);
 
 		// At most 10 hits are considered, in no guaranteed order; the first WorldButton found
 		// wins.

@@ -30,11 +30,11 @@ public class MoveControllerAccelerometer : MonoBehaviour {
     public void ComputePitchRollFromVector(Vector3 gravity, out float pitchAngle, out float rollAngle)
     {
         // Length of gravity in the x-y plane; pitch is the angle of gravity out of that plane.
-        float yz = Mathf.Sqrt((gravity.x * gravity.x) + (gravity.y * gravity.y));
-        pitchAngle = Mathf.Atan2(gravity.z, yz);
+        float xyLength = Mathf.Sqrt((gravity.x * gravity.x) + (gravity.y * gravity.y));
+        pitchAngle = Mathf.Atan2(gravity.z, xyLength);
         rollAngle = 0;
         // Near flat (in-plane length under 0.001) roll is undefined, so it is held at zero.
-        if (yz > 0.001f)
+        if (xyLength > 0.001f)
         {
             rollAngle = -1.0f * Mathf.Atan2(gravity.x, -gravity.y);
         }

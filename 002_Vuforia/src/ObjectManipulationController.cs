@@ -91,7 +91,7 @@ public class ObjectManipulationController : MonoBehaviour
     {
         _detector.ValidRay = true;
         RaycastHit hit;
-        if (Input.touchCount == 1 && Physics.Raycast(Camera.main.ScreenPointToRay((Vector3)Input.GetTouch(0).position), out hit))
+        if (Input.touchCount == 1 && Physics.Raycast(Camera.main.ScreenPointToRay(Input.GetTouch(0).position), out hit))
         {
             ProductObjectContainer poc = hit.collider.GetComponentInParent<ProductObjectContainer>();
             if (poc != null)

@@ -365,10 +365,10 @@ public class PIYRController : MonoBehaviour
     /// <summary>
     /// Unknown locales fall back to "English" and log an error instead of throwing.
     /// </summary>
-    private string MapLocaleToLanguage(string l)
+    private string MapLocaleToLanguage(string locale)
     {
         string result = null;
-        if (_localeToLanguage.TryGetValue(l, out result))
+        if (_localeToLanguage.TryGetValue(locale, out result))
         {
             return result;
         }
@@ -470,19 +470,19 @@ public class PIYRController : MonoBehaviour
         _eac.PlaceProduct(new ProductObject { _productID = po._productID, Pos = position, Rot = rotation, Scale = scale });
     }
 
-    public void SetUsingMarker(bool b)
+    public void SetUsingMarker(bool useMarker)
     {
-        CurrentMode = b ? Mode.MarkerTracked : Mode.Gyro;
+        CurrentMode = useMarker ? Mode.MarkerTracked : Mode.Gyro;
         // Placed objects are removed only when the mode really changes; choosing the same mode
         // keeps them.
-        if (_usingMarker != b)
+        if (_usingMarker != useMarker)
         {
             ExternalAssetController.instance.RemoveObjects();
         }
 
-        _usingMarker = b;
+        _usingMarker = useMarker;
         _scrollView.GetComponent<ScrollRectSnap>().IsUsingMarker();
-        if (b)
+        if (useMarker)
         {
             // Stopping, resetting extended tracking and restarting clears pose data kept from
             // before.

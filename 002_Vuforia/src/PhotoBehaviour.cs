@@ -76,7 +76,7 @@ public class PhotoBehaviour : MonoBehaviour
             return;
 
         // Width over height of the feed; 1280x720 gives about 1.78.
-        float cameraRatio = (float)(_webcamTexture.width / (float)_webcamTexture.height);     //16/9
+        float cameraRatio = _webcamTexture.width / (float)_webcamTexture.height;     //16/9
         float canvasRatio;
         Vector2 canvasSize;
         if (_canvas != null)
@@ -87,7 +87,7 @@ public class PhotoBehaviour : MonoBehaviour
         else
         {
             canvasRatio = ((float)Screen.width / (float)Screen.height);
-            canvasSize = new Vector2((float)Screen.width, (float)Screen.height);
+            canvasSize = new Vector2(Screen.width, Screen.height);
         }
 
         // The image fills the limiting side and overflows the other to keep its ratio: a 1000x500

@@ -8,14 +8,14 @@ using System.Collections;
 /// </summary>
 public class PopupBehaviour : MonoBehaviour
 {
-    float _startTime;
+    float _elapsedTime;
     [SerializeField]
     float _showPopup = 2.0f;
 
     public void ShowPopup()
     {
         gameObject.SetActive(true);
-        _startTime = 0;
+        _elapsedTime = 0;
         // Starts fully transparent so that FadeIn ramps up from zero alpha.
         gameObject.GetComponentInChildren<Image>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
         gameObject.GetComponentInChildren<Text>().color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
@@ -29,7 +29,7 @@ public class PopupBehaviour : MonoBehaviour
 
     public void FadeOut()
     {
-        StartCoroutine(FadeTo2(0f, 0.5F));
+        StartCoroutine(FadeToAndHide(0f, 0.5F));
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ public class PopupBehaviour : MonoBehaviour
         }
     }
 
-    IEnumerator FadeTo2(float aValue, float aTime)
+    IEnumerator FadeToAndHide(float aValue, float aTime)
     {
         float alpha = gameObject.GetComponentInChildren<Image>().color.a;
 
@@ -70,9 +70,9 @@ public class PopupBehaviour : MonoBehaviour
     {
         // Update keeps running while the fade-out runs, so FadeOut starts a new coroutine each
         // frame until the object is deactivated.
-        if (_startTime >= _showPopup){
+        if (_elapsedTime >= _showPopup){
             FadeOut();
         }
-        _startTime += Time.deltaTime;
+        _elapsedTime += Time.deltaTime;
     }
 }

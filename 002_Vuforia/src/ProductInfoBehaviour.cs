@@ -31,16 +31,16 @@ public class ProductInfoBehaviour : MonoBehaviour
         string url = Path.Combine(Application.streamingAssetsPath, "ProductImages" + Path.DirectorySeparatorChar + product.Id + ".png");
 
         // Busy-waits on the request, so the calling frame blocks until the load finishes.
-        WWW texture = new WWW(url);
-        while (!texture.isDone)
+        WWW www = new WWW(url);
+        while (!www.isDone)
         {
-            if (texture.isDone)
+            if (www.isDone)
             {
                 break;
             }
         }
 
-        _thumbnailImage.texture = texture.texture;
+        _thumbnailImage.texture = www.texture;
         _favoriteButton.ToggleButton(true);
     }
 

@@ -21,13 +21,13 @@ public class ProductItem : MonoBehaviour
     public void OnMenuItemClick()
     {
         //Picked a product: piyr
-        string dictionary = "{\"navigation_event\": \"tap\"," + 
+        string stat = "{\"navigation_event\": \"tap\"," + 
             "\"site_level_1\": \"piyr\"," +
             "\"page_name\": \"piyr\"," +
             "\"previous_page_name\": \"piyr\", " +
             "\"content_event\": \"piyr_chosen\"," + 
             "\"product_ids\": \"" + _product.Id + "\"}";
-        HostPluginInterface.instance.LogStats("link", "piyr", dictionary);
+        HostPluginInterface.instance.LogStats("link", "piyr", stat);
         // Logs the event before the menu reacts to the click.
         _menu.OnMenuItemClick(_product.Id);
     }

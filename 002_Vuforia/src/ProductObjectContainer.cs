@@ -175,13 +175,10 @@ public class ProductObjectContainer : MonoBehaviour
             }
             else
             {
-                Transform p = transform.parent;
-
                 // The yaw is set before positioning; pitch and roll are then cleared so the model
                 // stays upright on the plane.
                 transform.rotation = Quaternion.Euler(0.0f, 180.0f, 0.0f);
-                Vector3 final = ObjectManipulationController.FindPointOnPlane(omc.MaxDistance);
-                transform.position = final;
+                transform.position = ObjectManipulationController.FindPointOnPlane(omc.MaxDistance);
                 if (PIYRController.instance.CurrentMode == PIYRController.Mode.MarkerTracked)
                 {
                     // In marker mode the scale is the inverse of the locale size factor; for
@@ -211,12 +208,12 @@ public class ProductObjectContainer : MonoBehaviour
     {
         if (String.IsNullOrEmpty(_alc.Error))
         {
-            GameObject obj = Instantiate(_alc.Bundle.LoadAsset("rootObject")) as GameObject;
-            obj.transform.SetParent(transform, true);
-            obj.name = "model";
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
-            obj.transform.localScale = Vector3.one;
+            GameObject model = Instantiate(_alc.Bundle.LoadAsset("rootObject")) as GameObject;
+            model.transform.SetParent(transform, true);
+            model.name = "model";
+            model.transform.localPosition = Vector3.zero;
+            model.transform.localRotation = Quaternion.identity;
+            model.transform.localScale = Vector3.one;
 
             if (PIYRController.instance.CurrentFSM.IsCurrentState("SelectItem"))
             {
@@ -224,7 +221,7 @@ public class ProductObjectContainer : MonoBehaviour
             }
 
             // Add colliders
-            foreach (Transform t in obj.transform)
+            foreach (Transform t in model.transform)
             {
                 t.gameObject.layer = LayerMask.NameToLayer("3D");
                 Renderer render = t.GetComponent<Renderer>();
@@ -237,7 +234,7 @@ public class ProductObjectContainer : MonoBehaviour
                 }
             }
 
-            ExternalAssetController.instance.ApplyEnvironmentMap(new GameObject[] { obj });
+            ExternalAssetController.instance.ApplyEnvironmentMap(new GameObject[] { model });
             _alc.DestroyAssetBundle();
         }
         yield break;
@@ -257,12 +254,12 @@ public class ProductObjectContainer : MonoBehaviour
             AssetBundleRequest abr =
                 _alc.Bundle.LoadAssetAsync<GameObject>(_alc.Bundle.GetAllAssetNames()[0]);
             yield return abr;
-            GameObject obj = Instantiate(abr.asset as GameObject,
-                transform) as GameObject;
-            obj.name = "model";
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
-            _model = obj;
+            GameObject model = Instantiate(abr.asset as GameObject,
+                transform);
+            model.name = "model";
+            model.transform.localPosition = Vector3.zero;
+            model.transform.localRotation = Quaternion.identity;
+            _model = model;
 
             if (PIYRController.instance.CurrentFSM.IsCurrentState("SelectItem"))
             {
@@ -273,7 +270,7 @@ public class ProductObjectContainer : MonoBehaviour
             // with none the offset stays at zero.
             Vector3 globalOffset = new Vector3();
             // Add colliders
-            foreach (Transform t in obj.transform)
+            foreach (Transform t in model.transform)
             {
                 t.gameObject.layer = LayerMask.NameToLayer("3D");
                 Renderer render = t.GetComponent<Renderer>();
@@ -294,14 +291,14 @@ public class ProductObjectContainer : MonoBehaviour
 
             // Moves every child so the ground plane sits at the container origin, which puts the
             // model on the placement point.
-            foreach(Transform t in obj.transform)
+            foreach(Transform t in model.transform)
             {
                 Vector3 temp = t.localPosition;
                 temp -= globalOffset;
                 t.localPosition = temp;
             }
 
-            ExternalAssetController.instance.ApplyEnvironmentMap(new GameObject[] { obj });
+            ExternalAssetController.instance.ApplyEnvironmentMap(new GameObject[] { model });
 
             // The bundle is unloaded once the model is instantiated; the instance stays in the
             // scene.

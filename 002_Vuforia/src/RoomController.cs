@@ -274,11 +274,11 @@ public class RoomController : MonoBehaviour
             MyDebug.Log("This shouldn't happen!");
             return;
         }
-        ProductObject newPO = poc.ProductObject;
+        ProductObject sourcePO = poc.ProductObject;
         // The copy is placed one unit to the left of the source on local x, with the same rotation
         // and scale.
         PIYRController.instance.SetActiveProduct(
-            newPO,
+            sourcePO,
             poc.transform.localPosition - new Vector3(1, 0, 0),
             poc.transform.localRotation,
             poc.transform.localScale);

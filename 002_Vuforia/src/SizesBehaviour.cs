@@ -58,8 +58,8 @@ public class SizesBehaviour : MonoBehaviour
         Vector3 targetPosition = new Vector3(transform.position.x, 0, transform.position.z);
 
         Vector3 target = cameraPosition - targetPosition;
-        float wAngle = 0;
-        float dAngle = 0;
+        float widthSide = 0;
+        float depthSide = 0;
 
         // Check bootom sizes
         float angle = Vector3.Angle(target, this.transform.forward);
@@ -69,14 +69,14 @@ public class SizesBehaviour : MonoBehaviour
             _widthContainer.localPosition = new Vector3(0, 0, -(_scale.z * 500) - 64);
             _widthContainer.anchoredPosition = Vector2.zero;
             _widthContainer.localEulerAngles = Vector3.zero;
-            wAngle = -1;
+            widthSide = -1;
         }
         else
         {
             _widthContainer.localPosition = new Vector3(0, 0, (_scale.z * 500) + 64);
             _widthContainer.anchoredPosition = Vector2.zero;
             _widthContainer.localEulerAngles = new Vector3(0, 180, 0);
-            wAngle = 1;
+            widthSide = 1;
         }
 
         // Same test against the right axis picks which side carries the depth line.
@@ -86,17 +86,17 @@ public class SizesBehaviour : MonoBehaviour
             _depthContainer.localPosition = new Vector3(0, 0, (_scale.x * 500) + 64);
             _depthContainer.anchoredPosition = Vector2.zero;
             _depthContainer.localEulerAngles = new Vector3(0, 180, 0);
-            dAngle = -1;
+            depthSide = -1;
         }
         else
         {
             _depthContainer.localPosition = new Vector3(0, 0, -(_scale.x * 500) - 64);
             _depthContainer.anchoredPosition = Vector2.zero;
             _depthContainer.localEulerAngles = Vector3.zero;
-            dAngle = 1;
+            depthSide = 1;
         }
 
-        // wAngle and dAngle (±1) move the height line to the corner nearest the camera.
-        _heightContainer.localPosition = new Vector3(0, ((_scale.x * 500) + 64) * wAngle, ((_scale.z * 500) + 64) * dAngle);
+        // widthSide and depthSide (±1) move the height line to the corner nearest the camera.
+        _heightContainer.localPosition = new Vector3(0, ((_scale.x * 500) + 64) * widthSide, ((_scale.z * 500) + 64) * depthSide);
     }
 }

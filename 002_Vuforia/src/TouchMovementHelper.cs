@@ -217,8 +217,8 @@ public class TouchMovementHelper {
 		}
 
 		int touchCount = Input.touchCount;
-		for (int id = 0; id < touchCount; id++) {
-			Touch nextTouch = Input.GetTouch(id);
+		for (int touchIndex = 0; touchIndex < touchCount; touchIndex++) {
+			Touch nextTouch = Input.GetTouch(touchIndex);
 			TouchInfo touch;
 			if (!touchMap.TryGetValue(nextTouch.fingerId, out touch)) {
 				// A null entry is stored for touches outside every region, so the finger is

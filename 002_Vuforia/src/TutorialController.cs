@@ -102,10 +102,10 @@ public class TutorialController : MonoBehaviour
         //also disable tracking
         Vuforia.DeviceTracker deviceTracker = Vuforia.TrackerManager.Instance.GetTracker<Vuforia.DeviceTracker>();
         if(deviceTracker != null) deviceTracker.Stop();
-        Vuforia.ObjectTracker opt = Vuforia.TrackerManager.Instance.GetTracker<Vuforia.ObjectTracker>(); // get the tracker that handles object tracking
+        Vuforia.ObjectTracker objectTracker = Vuforia.TrackerManager.Instance.GetTracker<Vuforia.ObjectTracker>(); // get the tracker that handles object tracking
         // There is no null check here, unlike for the device tracker, so an ObjectTracker must be
         // registered.
-        opt.Stop();
+        objectTracker.Stop();
 
         _bg.gameObject.SetActive(true);
         // The camera parent goes to y = 150 and the tracking handler to local y = -150, so the two
@@ -453,18 +453,15 @@ public class TutorialController : MonoBehaviour
         switch (_phase)
         {
             case TutorialPhase.AddProduct:
-                TutorialObjectContainer toc = ExternalAssetController.instance.ProductSelectedFromTutorial(position, rotation, productId);
-                _addProductToc = toc;
+                _addProductToc = ExternalAssetController.instance.ProductSelectedFromTutorial(position, rotation, productId);
                 break;
             case TutorialPhase.AddSecondProduct:
-                toc = ExternalAssetController.instance.ProductSelectedFromTutorial(position, rotation, productId);
-                _addSecondProductToc = toc;
+                _addSecondProductToc = ExternalAssetController.instance.ProductSelectedFromTutorial(position, rotation, productId);
                 break;
             case TutorialPhase.SwapProduct:
                 // The swap overload takes no position, and the result replaces _addProductToc, so
                 // later checks compare against the swapped product.
-                toc = ExternalAssetController.instance.ProductSelectedFromTutorial(productId);
-                _addProductToc = toc;
+                _addProductToc = ExternalAssetController.instance.ProductSelectedFromTutorial(productId);
                 break;
         }
         NextPhase();

@@ -129,10 +129,10 @@ public class WIYRController : MonoBehaviour
 
     public void Home()
     {
-        string myString = PlayerPrefs.GetString("LaunchedFromNative");
+        string launchedFromNative = PlayerPrefs.GetString("LaunchedFromNative");
         // Only the exact string "false" loads the test scene. Any other value, or an unset key,
         // quits the plugin.
-        if (myString == "false")
+        if (launchedFromNative == "false")
         {
             SceneManager.LoadScene("NorvanixTestScene");
         }

@@ -130,11 +130,11 @@ public class WebAPI {
 			www = new WWW(string.Format(_webApiURL, _serviceDomain, locale, data, _dataVersion));
 			yield return www;
 
-			WebApiProducts temp;
+			WebApiProducts batchProducts;
 			if (string.IsNullOrEmpty(www.error)) {
 				// The reply is a bare JSON array, which JsonUtility cannot parse at the top level,
 				// so it is wrapped as the "data" field.
-				temp = WebApiProducts.CreateFromJson("{ \"data\" : " + www.text + " }");
+				batchProducts = WebApiProducts.CreateFromJson("{ \"data\" : " + www.text + " }");
 			}
 			else
 			{
@@ -144,7 +144,7 @@ public class WebAPI {
 				yield break;
 			}
 
-			foreach (WebApiProduct wap in temp.data) {
+			foreach (WebApiProduct wap in batchProducts.data) {
 				_waps.Add(wap);
 			}
 

@@ -56,7 +56,7 @@ namespace Vuforia
             }
             else if (newStatus == TrackableBehaviour.Status.EXTENDED_TRACKED)
             {
-                OnTrackingFound2();
+                OnExtendedTrackingFound();
             }
             else
             {
@@ -64,7 +64,7 @@ namespace Vuforia
             }
         }
 
-        void OnTrackingFound2()
+        void OnExtendedTrackingFound()
         {
             MyDebug.Log("Extended tracking enabled");
             trackingState = "extended";
